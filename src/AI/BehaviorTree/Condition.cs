@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Collections;
+
+namespace AI.BehaviorTree
+{
+    public class Condition : Leaf
+    { 
+        protected BH_ReturnCode startReturnCode;
+
+        protected override void Awake()
+        {
+            base.Awake();         
+        }
+
+        /// <summary>
+        /// Waits until something else changes ReturnCode from Running and then reports Success
+        /// whatever that value was.
+        /// </summary>
+        public override IEnumerator Behave()
+        {
+            while(ReturnCode == BH_ReturnCode.Running)
+            {
+                yield return null;
+            }
+            ReturnCode = BH_ReturnCode.Success;
+            UpdateNode();
+
+        }
+
+        protected virtual void ConditionCheck()
+        {
+        }
+    }
+}

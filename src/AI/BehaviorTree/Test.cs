@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections;
+
+namespace AI.BehaviorTree
+{
+    /// <summary>
+    /// Waits `time` seconds, then reports with the configured code b.
+    /// </summary>
+    public class Test : Leaf
+    {
+        public BH_ReturnCode b = BH_ReturnCode.Success;
+        public float time = 2f;
+
+        public override IEnumerator Behave()
+        {
+            float t = 0;
+            while(t < time)
+            {
+                t += Time.deltaTime;
+                yield return null;
+            }
+            ReturnCode = b;
+            UpdateNode();
+        }
+    }
+}

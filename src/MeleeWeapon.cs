@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class MeleeWeapon : MonoBehaviour
+{
+
+	void Start ()
+	{
+
+	}
+	
+	void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class MelleeWeaponPlayer : MonoBehaviour
+{
+
+	void Start ()
+	{
+
+	}
+	
+	void Update ()
+	{
+	
+	}
+}

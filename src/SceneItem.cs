@@ -1,0 +1,9 @@
+using UnityEngine;
+using FPS;
+
+public class SceneItem : BaseItem
+{
+    protected virtual void Awake()
+    {
+    }
+}

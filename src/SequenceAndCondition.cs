@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class SequenceAndCondition : MonoBehaviour {	
+
+	void Start () {	
+	
+	}
+	
+
+	void Update () {	
+	
+	}
+}

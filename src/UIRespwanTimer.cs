@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the respawn countdown, or the ready text once it reaches zero or less.
+/// </summary>
+public class UIRespwanTimer : MonoBehaviour
+{
+    public Text timeLeftText;
+    public Text descriptionText;
+    public string      _rdyToSpwanTxt = "Ready to Spwan";
+
+    void Awake()
+    {
+
+    }
+    void OnEnable()
+    {
+
+
+    }
+    void OnDisable()
+    {
+
+    }
+    void Update()
+    {
+        UpdateText();
+    }
+
+    void UpdateText()
+    {
+        float n = SpwanController.inst.TimeToRespwan;
+        if (n > 0)
+            timeLeftText.text = SpwanController.inst.TimeToRespwan.ToString("00.00");
+        else
+            timeLeftText.text = _rdyToSpwanTxt;
+
+
+    }
+}
