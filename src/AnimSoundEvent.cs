@@ -13,7 +13,7 @@ public class AnimSoundEvent : MonoBehaviour {
     {
         _char = transform.root.GetComponent<Character>();
         // Requires a child named WeaponSoundSource with an AudioSource, or Awake fails.
-        _audioSource = transform.root.gameObject.GetChildGameObject("WeaponSoundSource").GetComponent<AudioSource>();
+        _audioSource = Helper.GetChildGameObject(transform.root.gameObject, "WeaponSoundSource").GetComponent<AudioSource>();
     }
 
    public void PlayAudio(int index)

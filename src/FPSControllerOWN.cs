@@ -5,7 +5,7 @@ using UnityStandardAssets.CrossPlatformInput;
 using UnityStandardAssets.Utility;
 using Random = UnityEngine.Random;
 using Events.Char;
-using Character;
+using static Character;
 using Events.Char.Player;
 
 /// <summary>

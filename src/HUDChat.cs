@@ -12,7 +12,7 @@ using UnityEngine.EventSystems;
 /// Chat panel for the room chat: pressing Z opens the input field, Enter sends the text and closes
 /// it again.
 /// </summary>
-public class HUDChat : MonoBehaviour {
+public class HUDChat : UnityEngine.MonoBehaviour {
 
 	public InputField _ChatInputField;
 	public Scrollbar _scrollBar;

@@ -69,7 +69,7 @@ public class Ragdoll : Photon.MonoBehaviour
 
         foreach (var r in ridgidbodies)
         {
-            var newBone = characterModell.GetChildGameObject(r.transform.name).transform;
+            var newBone = Helper.GetChildGameObject(characterModell, r.transform.name).transform;
             modelBones.Add(newBone);
             
         }

@@ -302,7 +302,7 @@ public class UIhudObj : UIGamemodeSpecific
             captureStatus.text = "Neutralizing...";
 
         }
-        else if (actCapArea.ownedBy == Side.Neutral && actCapArea.pointsOwnerShip == player._mySide)
+        else if (actCapArea.ownedBy == Side.None && actCapArea.pointsOwnerShip == player._mySide)
         {
             imgCol = Color.blue;
             captureStatus.text = "Capturing...";

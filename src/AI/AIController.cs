@@ -146,7 +146,7 @@ namespace AI
         [SerializeField]
         protected PerformanceSettings performanceSettings = new PerformanceSettings();
 
-        public BehaviorTree BehaviorTree { get; protected set; }
+        public BehaviorDesigner.Runtime.BehaviorTree BehaviorTree { get; protected set; }
         /// <summary>
         /// [ SharedVariable]
         /// </summary>
@@ -165,7 +165,7 @@ namespace AI
             /// The names must match the variables defined on the tree asset; the casts throw if a
             /// variable has another type.
             /// </summary>
-            public void Init(BehaviorTree tree)
+            public void Init(BehaviorDesigner.Runtime.BehaviorTree tree)
             {
                  speed = (SharedFloat)tree.GetVariable("Speed");
                  stance = (SharedInt)tree.GetVariable("Stance");
@@ -190,7 +190,7 @@ namespace AI
             // ChooseTarget runs.
             _targetAct = null;
 
-            BehaviorTree = GetComponent<BehaviorTree>();
+            BehaviorTree = GetComponent<BehaviorDesigner.Runtime.BehaviorTree>();
             // The tree is registered with this character's own event manager here and again with
             // the global one in Start.
             _eventMgr.InitBehaviorTree(BehaviorTree);

@@ -38,7 +38,7 @@ namespace AI
             {
                 // walkSlow is set once within minDistSlowWalk units of the target; it is only read
                 // here.
-                if(!walkSlow && Helpers.Helper.InRangeCheck(ai.transform.position,targetPos,minDistSlowWalk))
+                if(!walkSlow && Helper.InRangeCheck(ai.transform.position,targetPos,minDistSlowWalk))
                 {
                     Debug.Log("walkSlow");
                     walkSlow = true;

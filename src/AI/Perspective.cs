@@ -123,7 +123,7 @@ namespace AI
 				RaycastHit hit;
 				
 				if (Physics.Raycast (myTransform.position, rayDirection, out hit, ViewDistance)) { //
-					Character.Character character = hit.collider.transform.root.GetComponent<Character.Character> ();
+					Character character = hit.collider.transform.root.GetComponent<Character> ();
 					//if raycast hits Friendly No visual needed
 					if(character != null && character._mySide != ai._mySide && tdata._char.isAlive)
 					{

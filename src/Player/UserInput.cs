@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityStandardAssets.Utility;
 using FPS;
-using Character;
+using static Character;
 
 namespace Player
 {

@@ -1,0 +1,4 @@
+// Marks weapons that are also scene items, so EquipmentManager switches them on every client.
+public interface ISceneItem
+{
+}

@@ -1,0 +1,7 @@
+public enum IngredientUnit
+{
+    Spoon,
+    Cup,
+    Bowl,
+    Piece
+}

@@ -1,0 +1,10 @@
+// Registers the scenes and prefabs that the game's scenes and Resources folder held, built in code.
+using UnityEngine;
+
+public static class Setup
+{
+    public static void RegisterAll()
+    {
+        Start.Scenes.MenuScenes.Register();
+    }
+}

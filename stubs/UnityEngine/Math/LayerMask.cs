@@ -1,0 +1,11 @@
+// Stand-in for Unity's LayerMask (engine not available here): a 32-bit layer bit mask.
+namespace UnityEngine
+{
+    public struct LayerMask
+    {
+        internal int value;
+
+        public static implicit operator int(LayerMask mask) { return mask.value; }
+        public static implicit operator LayerMask(int intVal) { LayerMask m; m.value = intVal; return m; }
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for Unity's Vector2 (engine not available here): 2D vector maths.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Vector2
+    {
+        public float x;
+        public float y;
+
+        public Vector2(float x, float y) { this.x = x; this.y = y; }
+
+        public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+
+        public float sqrMagnitude { get { return x * x + y * y; } }
+        internal float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+
+        public void Normalize()
+        {
+            float m = magnitude;
+            this = m > Vector3.kEpsilon ? new Vector2(x / m, y / m) : zero;
+        }
+
+        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+
+        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+        public static bool operator ==(Vector2 lhs, Vector2 rhs) { return new Vector2(lhs.x - rhs.x, lhs.y - rhs.y).sqrMagnitude < Vector3.kEpsilon * Vector3.kEpsilon; }
+        public static bool operator !=(Vector2 lhs, Vector2 rhs) { return !(lhs == rhs); }
+
+        public override bool Equals(object other)
+        {
+            return other is Vector2 && x.Equals(((Vector2)other).x) && y.Equals(((Vector2)other).y);
+        }
+
+        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
+        }
+    }
+}
