@@ -55,13 +55,16 @@ public class Job
         while (run == _run)
         {
             if (_paused)
+            {
                 yield return null;
-            else if (_routine.MoveNext())
-                yield return _routine.Current;
-            else
-                break;
+                continue;
+            }
+            bool more = false;
+            try { more = _routine.MoveNext(); }
+            finally { if (!more && run == _run) _running = false; } // also when the routine throws
+            if (!more)
+                yield break;
+            yield return _routine.Current;
         }
-        if (run == _run)
-            _running = false;
     }
 }

@@ -25,6 +25,9 @@ public static class GameConsole
                 case "axis": Input.SetAxis(Arg(a, 1), float.Parse(Arg(a, 2), CultureInfo.InvariantCulture), a.Count > 3 ? Int(a, 3) : 1); break;
                 case "show": Show(Arg(a, 1)); break;
                 case "call": Call(a); break;
+                case "type": UnityEngine.UI.UiConsole.Type(Path(Arg(a, 1)), string.Join(" ", a.GetRange(2, a.Count - 2))); break;
+                case "click": UnityEngine.UI.UiConsole.Click(Path(Arg(a, 1))); break;
+                case "ui": foreach (string s in UnityEngine.UI.UiConsole.List()) Console.WriteLine(s); break;
                 case "room": Console.WriteLine(PhotonNetwork.OpenRoom(Arg(a, 1), a.Count > 2 ? Int(a, 2) : 10) ? "room " + a[1] + " opened" : "error: room " + a[1] + " exists"); break;
                 case "quit": return false;
                 default: Console.WriteLine("error: unknown command '" + a[0] + "'"); break;

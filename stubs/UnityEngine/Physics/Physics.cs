@@ -22,7 +22,7 @@ namespace UnityEngine
 
         public static Vector3 gravity { get; set; }
 
-#pragma warning disable CA2255 // the stepping must be hooked before any game code touches physics
+#pragma warning disable CA2255 // physics steps, animators and agents must run even before game code touches them
         [ModuleInitializer]
         internal static void Hook()
         {
@@ -32,7 +32,6 @@ namespace UnityEngine
             Engine.BeforeUpdate += () => Array.ForEach(Object.FindObjectsOfType<NavMeshAgent>(), a => a.Walk());
             Engine.OnReset += () => { touching.Clear(); gravity = new Vector3(0f, -9.81f, 0f); };
         }
-
 #pragma warning restore CA2255
 
         internal static List<Collider> Colliders()

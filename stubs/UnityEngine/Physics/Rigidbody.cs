@@ -62,10 +62,10 @@ namespace UnityEngine
             Vector3 step = v * Time.fixedDeltaTime;
             if (step == Vector3.zero) return;
             float size = 0f;
-            foreach (Collider c in Physics.Colliders())
+            foreach (Collider c in GetComponentsInChildren<Collider>())
             {
                 Shape s = c.WorldShape();
-                if (!c.isTrigger && c.Under(transform)) size = Math.Max(size, s.box ? Math.Min(s.h.x, Math.Min(s.h.y, s.h.z)) : s.r);
+                if (c.enabled && !c.isTrigger) size = Math.Max(size, s.box ? Math.Min(s.h.x, Math.Min(s.h.y, s.h.z)) : s.r);
             }
             RaycastHit hit;
             if (Physics.Cast(transform.position, step, size * 0.9f, step.magnitude, -1, c => c.isTrigger || c.Under(transform), out hit))
