@@ -123,6 +123,7 @@ public class UIServerBrowser : UISubManager {
         infoRT.localScale = new Vector3(1, 1, 1);
         UIServerInfo tempServerInfo = info.GetComponent<UIServerInfo>();
         tempServerInfo.serverName.text = serverName;
+        tempServerInfo.mapName.text = mapName;
         tempServerInfo.playerCount.text = playerCount;
         serverInfosList.Add(tempServerInfo);
     }

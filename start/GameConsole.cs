@@ -48,7 +48,15 @@ public static class GameConsole
             if (go.transform.parent != null || go.name != names[0]) continue;
             Transform t = go.transform;
             for (int i = 1; i < names.Length && t != null; i++)
-                t = t.children.Find(c => c.name == names[i]);
+            {
+                // NAME#N is the Nth child of that name, for rows made from one prefab.
+                string name = names[i];
+                int hash = name.LastIndexOf('#'), n;
+                if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n)) n = 1;
+                else name = name.Substring(0, hash);
+                List<Transform> same = t.children.FindAll(c => c.name == name);
+                t = n >= 1 && n <= same.Count ? same[n - 1] : null;
+            }
             if (t != null) return t.gameObject;
         }
         return null;

@@ -10,8 +10,8 @@ public class MenuJobTests
 {
     public MenuJobTests()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "menujobs-" + Guid.NewGuid().ToString("N"));
-        PlayerPrefs.file = Path.Combine(dir, "playerprefs.txt");
+        PlayerPrefs.file = Path.Combine(Path.GetTempPath(), "menujobtests-" + Environment.ProcessId + ".txt");
+        File.Delete(PlayerPrefs.file);
         Engine.Reset();
         Setup.RegisterAll();
         Application.LoadLevel("Boot");
@@ -27,6 +27,8 @@ public class MenuJobTests
     static string InfoBox() { return UIManager.inst._infoBox.GetComponentInChildren<Text>().text; }
 
     static string TextAt(string path) { return GameConsole.FindPath(path).GetComponent<Text>().text; }
+
+    static string TextOf(string inputPath) { return GameConsole.FindPath(inputPath).GetComponent<InputField>().text; }
 
     static void LogIn() { Run("type UI/Login/UserName Alice", "click UI/Login/Accept", "frames 3"); }
 
@@ -74,8 +76,6 @@ public class MenuJobTests
         Assert.Equal(1, p["MCR"]);
         Assert.Equal(20f, p["TTSR"]);
     }
-
-    static string TextOf(string inputPath) { return GameConsole.FindPath(inputPath).GetComponent<InputField>().text; }
 
     [Fact]
     public void BrowserListsAnOpenRoomAndJoinsIt()

@@ -150,7 +150,7 @@ namespace Start.Scenes
             {
                 Transform row = Node(name, t).transform;
                 string field = name == "Volume" ? "volumeOptSlider" : "mouseSensivityOptSlider";
-                Wire.Set(options, field + ".slider", Slide("Slider", row), field + ".valueTxt", Txt("Value", row));
+                Wire.Set(options, field + ".slider", Add<Slider>("Slider", row), field + ".valueTxt", Txt("Value", row));
             }
             RectTransform input = Rect("Input", t, 400, 400), sound = Rect("Sound", t, 400, 400);
             UIOptionsKey keys = input.gameObject.AddComponent<UIOptionsKey>();

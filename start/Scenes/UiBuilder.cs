@@ -1,4 +1,4 @@
-// Small builders for blank UI objects (no art): nodes, texts, images, buttons, input fields, sliders.
+// Small builders for blank UI objects (no art): nodes, texts, images, buttons, input fields.
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -59,14 +59,7 @@ namespace Start.Scenes
         {
             GameObject go = Node(name, parent);
             go.AddComponent<Image>();
-            InputField f = go.AddComponent<InputField>();
-            Txt("Text", go.transform);
-            return f;
-        }
-
-        public static Slider Slide(string name, Transform parent)
-        {
-            return Add<Slider>(name, parent);
+            return go.AddComponent<InputField>();
         }
 
         public static GameObject Prefab(string name)

@@ -351,9 +351,11 @@ namespace UnityEngine
 
         internal static void RequestLoad(string name) { pendingLevel = name; }
 
-        // Everything not kept goes, the scene's builder makes the new objects, they wake, then OnLevelWasLoaded.
+        // Everything not kept goes, the scene's builder makes the new objects, they wake, then OnLevelWasLoaded
+        // (not for the first scene, which Unity loads at start-up without that message).
         static void Load()
         {
+            bool first = levelName == "";
             string name = pendingLevel;
             pendingLevel = null;
             int index = sceneNames.IndexOf(name);
@@ -362,7 +364,7 @@ namespace UnityEngine
             levelName = name;
             levelFrame = frame + 1;
             foreach (GameObject go in Build(sceneBuilders[index])) go.Refresh(false);
-            Broadcast("OnLevelWasLoaded", index);
+            if (!first) Broadcast("OnLevelWasLoaded", index);
         }
 
         internal static void Quit()

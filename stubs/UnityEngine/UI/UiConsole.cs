@@ -68,7 +68,13 @@ namespace UnityEngine.UI
                 if (c is Selectable s && !s.interactable) line += " (not interactable)";
                 lines.Add(path + " " + line);
             }
-            foreach (Transform child in t.children) Walk(child, path + "/" + child.name, lines);
+            // A later sibling of the same name is NAME#N (the Nth of that name), as GameConsole.FindPath reads it.
+            for (int i = 0; i < t.children.Count; i++)
+            {
+                string name = t.children[i].name;
+                int n = t.children.GetRange(0, i + 1).FindAll(c => c.name == name).Count;
+                Walk(t.children[i], path + "/" + name + (n > 1 ? "#" + n : ""), lines);
+            }
         }
 
         static string PathOf(GameObject go)
