@@ -1,37 +1,11 @@
 // The six menu jobs of the start, typed into the console as a player would, checked on what the game produced.
-using System;
-using System.IO;
 using Events.General;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuJobTests
+public class MenuJobTests : GameTest
 {
-    public MenuJobTests()
-    {
-        PlayerPrefs.file = Path.Combine(Path.GetTempPath(), "menujobtests-" + Environment.ProcessId + ".txt");
-        File.Delete(PlayerPrefs.file);
-        Engine.Reset();
-        Setup.RegisterAll();
-        Application.LoadLevel("Boot");
-        Engine.Frames(2);
-    }
-
-    static void Run(params string[] lines)
-    {
-        foreach (string line in lines)
-            GameConsole.Execute(line);
-    }
-
-    static string InfoBox() { return UIManager.inst._infoBox.GetComponentInChildren<Text>().text; }
-
-    static string TextAt(string path) { return GameConsole.FindPath(path).GetComponent<Text>().text; }
-
-    static string TextOf(string inputPath) { return GameConsole.FindPath(inputPath).GetComponent<InputField>().text; }
-
-    static void LogIn() { Run("type UI/Login/UserName Alice", "click UI/Login/Accept", "frames 3"); }
-
     [Fact]
     public void LoginTakesANameOfThreeLettersOrMore()
     {
@@ -75,6 +49,8 @@ public class MenuJobTests
         Assert.Equal(1, p["MCS"]);
         Assert.Equal(1, p["MCR"]);
         Assert.Equal(20f, p["TTSR"]);
+        Assert.Equal(2, room.GetAllowedClassCount(FPS.Class.Assault));
+        Assert.Equal(int.MaxValue, room.GetAllowedClassCount(FPS.Class.Rifleman));
     }
 
     [Fact]
@@ -83,6 +59,7 @@ public class MenuJobTests
         LogIn();
         Run("room Bunker 6", "click UI/MainMenu/Browse", "frames 2");
         Assert.Equal("Bunker", TextAt("UI/ServerBrowser/Rows/ServerInfo(Clone)/Name"));
+        Assert.Equal("NO MAP", TextAt("UI/ServerBrowser/Rows/ServerInfo(Clone)/Map"));
         Assert.Equal("0/6", TextAt("UI/ServerBrowser/Rows/ServerInfo(Clone)/Players"));
 
         Run("click UI/ServerBrowser/Rows/ServerInfo(Clone)", "click UI/ServerBrowser/Join", "frames 2");
