@@ -39,6 +39,8 @@ namespace UnityEngine
 
         static void Set(string key, object value)
         {
+            object old;
+            if (Values().TryGetValue(key, out old) && old.Equals(value)) return; // the game sets some keys every frame
             Values()[key] = value;
             Save();
         }
