@@ -9,10 +9,10 @@ namespace BehaviorDesigner.Runtime
 {
     public class BehaviorTree : MonoBehaviour
     {
-        public Task RootTask;
-        public List<SharedVariable> Variables = new List<SharedVariable>();
-        public bool startWhenEnabled = true;
-        public bool restartWhenComplete = true;
+        internal Task RootTask;
+        internal List<SharedVariable> Variables = new List<SharedVariable>();
+        internal bool startWhenEnabled = true;
+        internal bool restartWhenComplete = true;
         [NonSerialized] bool running;
         [NonSerialized] bool started;
         [field: NonSerialized] internal event Action<string> EventReceived;
@@ -51,7 +51,7 @@ namespace BehaviorDesigner.Runtime
             DisableBehavior();
         }
 
-        public void EnableBehavior()
+        internal void EnableBehavior()
         {
             if (running || RootTask == null)
                 return;

@@ -9,7 +9,7 @@ namespace BehaviorDesigner.Runtime
     {
         [SerializeField] string mName;
 
-        public string Name { get { return mName; } set { mName = value; } }
+        internal string Name { get { return mName; } set { mName = value; } }
 
         public abstract object GetValue();
         public abstract void SetValue(object value);
@@ -18,7 +18,7 @@ namespace BehaviorDesigner.Runtime
     [Serializable]
     public abstract class SharedVariable<T> : SharedVariable
     {
-        [SerializeField] protected T mValue;
+        [SerializeField] internal T mValue;
 
         public T Value { get { return mValue; } set { mValue = value; } }
 

@@ -8,13 +8,12 @@ namespace BehaviorDesigner.Runtime.Tasks
 {
     public enum TaskStatus { Inactive, Failure, Success, Running }
 
-    public enum AbortType { None, Self, LowerPriority, Both }
+    internal enum AbortType { None, Self, LowerPriority, Both }
 
     [Serializable]
     public abstract class Task
     {
         [NonSerialized] protected GameObject gameObject;
-        [NonSerialized] protected Transform transform;
         [NonSerialized] internal BehaviorTree owner;
         [NonSerialized] internal bool running;
         [NonSerialized] internal bool awoken;
@@ -34,7 +33,6 @@ namespace BehaviorDesigner.Runtime.Tasks
         {
             owner = tree;
             gameObject = tree.gameObject;
-            transform = tree.transform;
         }
 
         // One tick: OnStart when the task begins, then its update; OnEnd once it stops running.
@@ -81,7 +79,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
     // Runs its children in order; a child ending with `stopOn` ends the composite with that status.
     [Serializable]
-    public abstract class Composite : Task
+    internal abstract class Composite : Task
     {
         public List<Task> children = new List<Task>();
         public AbortType abortType;
@@ -158,13 +156,13 @@ namespace BehaviorDesigner.Runtime.Tasks
     }
 
     [Serializable]
-    public class Sequence : Composite
+    internal class Sequence : Composite
     {
         internal override TaskStatus StopOn { get { return TaskStatus.Failure; } }
     }
 
     [Serializable]
-    public class Selector : Composite
+    internal class Selector : Composite
     {
         internal override TaskStatus StopOn { get { return TaskStatus.Success; } }
     }

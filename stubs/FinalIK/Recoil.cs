@@ -7,7 +7,7 @@ namespace RootMotion.FinalIK.Demos
     public class Recoil : MonoBehaviour
     {
         public Transform weaponPos;
-        public Transform weaponHolder;
+        internal Transform weaponHolder;
         [NonSerialized] internal float lastMagnitude;
         [NonSerialized] internal float lastFireTime = -1f;
 

@@ -27,14 +27,10 @@ public enum PhotonTargets
 public class PhotonMessageInfo
 {
     public PhotonPlayer sender;
-    public double timestamp;
-    public PhotonView photonView;
 
-    internal PhotonMessageInfo(PhotonPlayer sender, double timestamp, PhotonView view)
+    internal PhotonMessageInfo(PhotonPlayer sender)
     {
         this.sender = sender;
-        this.timestamp = timestamp;
-        photonView = view;
     }
 }
 
@@ -67,7 +63,7 @@ public class PhotonTransformView : Photon.MonoBehaviour
 
 public class PhotonView : Photon.MonoBehaviour
 {
-    public int viewID;
+    internal int viewID;
     public int instantiationId;
     internal int ownerId;
     public object[] instantiationData { get; set; }
@@ -88,7 +84,7 @@ public class PhotonView : Photon.MonoBehaviour
     {
         if (!PhotonNetwork.CanSendRpc(methodName))
             return;
-        PhotonMessageInfo info = new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.time, this);
+        PhotonMessageInfo info = new PhotonMessageInfo(PhotonNetwork.player);
         if (target == PhotonTargets.All || target == PhotonTargets.AllBuffered
             || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient))
             Execute(methodName, parameters, info);
@@ -103,7 +99,7 @@ public class PhotonView : Photon.MonoBehaviour
     public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
     {
         if (PhotonNetwork.CanSendRpc(methodName) && targetPlayer == PhotonNetwork.player)
-            Execute(methodName, parameters, new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.time, this));
+            Execute(methodName, parameters, new PhotonMessageInfo(PhotonNetwork.player));
     }
 
     // Calls every [RPC] method of that name on the GameObject's behaviours, an overridden one once.

@@ -77,12 +77,6 @@ public class PhotonPlayer
     public string name { get; set; }
     public int ID { get; internal set; }
     public Hashtable customProperties { get; private set; }
-
-    public void SetCustomProperties(Hashtable propertiesToSet)
-    {
-        PhotonNetwork.Merge(customProperties, propertiesToSet);
-        PhotonNetwork.Callback("OnPhotonPlayerPropertiesChanged", (object)new object[] { this, propertiesToSet });
-    }
 }
 
 public enum DisconnectCause

@@ -8,12 +8,12 @@ namespace UnityStandardAssets.Utility
     [Serializable]
     public class FOVKick
     {
-        public Camera Camera;
-        public float originalFov;
-        public float FOVIncrease = 3f;
-        public float TimeToIncrease = 1f;
-        public float TimeToDecrease = 1f;
-        public AnimationCurve IncreaseCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+        internal Camera Camera;
+        internal float originalFov;
+        internal float FOVIncrease = 3f;
+        internal float TimeToIncrease = 1f;
+        internal float TimeToDecrease = 1f;
+        internal AnimationCurve IncreaseCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 
         public void Setup(Camera camera)
         {
@@ -53,10 +53,10 @@ namespace UnityStandardAssets.Utility
     {
         public float HorizontalBobRange = 0.33f;
         public float VerticalBobRange = 0.33f;
-        public AnimationCurve Bobcurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f),
+        internal AnimationCurve Bobcurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f),
             new Keyframe(1.5f, -1f), new Keyframe(2f, 0f));
-        public float BobcurveLength = 2f;
-        public float VerticaltoHorizontalRatio = 1f;
+        internal float BobcurveLength = 2f;
+        internal float VerticaltoHorizontalRatio = 1f;
         float cyclePositionX;
         float cyclePositionY;
         float bobBaseInterval;
@@ -87,8 +87,8 @@ namespace UnityStandardAssets.Utility
     [Serializable]
     public class LerpControlledBob
     {
-        public float BobDuration = 0.2f;
-        public float BobAmount = 0.1f;
+        internal float BobDuration = 0.2f;
+        internal float BobAmount = 0.1f;
         float offset;
 
         internal float Offset()

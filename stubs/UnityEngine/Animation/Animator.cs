@@ -25,7 +25,7 @@ namespace UnityEngine
 
     // Prefab data: an animation event, sent to the methods of that name on the Animator's GameObject.
     [Serializable]
-    public class AnimationEventData
+    internal class AnimationEventData
     {
         public string function;
         public float time;
@@ -64,18 +64,18 @@ namespace UnityEngine
         public AnimatorCullingMode cullingMode { get; set; }
 
         // The start's data. A state without trigger is the default one and loops; a trigger state plays once.
-        public void AddState(string name, float length, string trigger = null, params AnimationEventData[] events)
+        internal void AddState(string name, float length, string trigger = null, params AnimationEventData[] events)
         {
             states.Add(new AnimatorStateData { name = name, length = length, trigger = trigger, events = new List<AnimationEventData>(events) });
         }
 
         // A looping state held while parameter (bool or int) has value.
-        public void AddStateWhen(string name, float length, string parameter, object value, params AnimationEventData[] events)
+        internal void AddStateWhen(string name, float length, string parameter, object value, params AnimationEventData[] events)
         {
             states.Add(new AnimatorStateData { name = name, length = length, parameter = parameter, value = value, events = new List<AnimationEventData>(events) });
         }
 
-        public void AddBehaviour(string state, StateMachineBehaviour behaviour) { states.Find(s => s.name == state).behaviours.Add(behaviour); }
+        internal void AddBehaviour(string state, StateMachineBehaviour behaviour) { states.Find(s => s.name == state).behaviours.Add(behaviour); }
 
         public bool GetBool(string name) { bool b; return bools.TryGetValue(name, out b) && b; }
         public void SetBool(string name, bool value) { bools[name] = value; }

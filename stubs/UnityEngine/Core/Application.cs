@@ -17,8 +17,8 @@ namespace UnityEngine
     public static class Screen
     {
         public static bool fullScreen { get; set; }
-        public static int width { get { return 1920; } }
-        public static int height { get { return 1080; } }
+        internal static int width { get { return 1920; } }
+        internal static int height { get { return 1080; } }
     }
 
     public enum CursorLockMode
@@ -44,8 +44,7 @@ namespace UnityEngine
         public static float deltaTime { get { return Engine.FrameStep; } }
         public static float smoothDeltaTime { get { return Engine.FrameStep; } }
         public static float fixedDeltaTime { get { return Engine.FrameStep; } }
-        public static float time { get { return (float)Engine.Now; } }
+        internal static float time { get { return (float)Engine.Now; } }
         public static float timeSinceLevelLoad { get { return (float)((Engine.frame - Engine.levelFrame) * (double)Engine.FrameStep); } }
-        public static int frameCount { get { return Engine.frame; } }
     }
 }

@@ -29,11 +29,6 @@ namespace UnityEngine
         public TooltipAttribute(string tooltip) { }
     }
 
-    public sealed class HelpURLAttribute : Attribute
-    {
-        public HelpURLAttribute(string url) { }
-    }
-
     public sealed class AddComponentMenu : Attribute
     {
         public AddComponentMenu(string menuName) { }

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameStep = 0.02f;
+        internal const float FrameStep = 0.02f;
 
         // Where a frame is: a coroutine resumes at the first later point of the phase its yield waits for.
         const int Between = 0, Starting = 1, Fixed = 2, FixedWait = 3, Updating = 4, Routines = 5, Late = 6, Gui = 7, EndOfFrame = 8, Ending = 9;

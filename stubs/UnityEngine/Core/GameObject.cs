@@ -51,7 +51,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         // Adding a Transform kind (RectTransform) replaces the object's Transform, keeping its place and children.
-        public Component AddComponent(Type componentType)
+        internal Component AddComponent(Type componentType)
         {
             if (typeof(Transform).IsAssignableFrom(componentType))
             {
@@ -72,7 +72,7 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c)) return c;
@@ -89,20 +89,7 @@ namespace UnityEngine
             return found.Count > 0 ? (T)(object)found[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(Collect(typeof(T), true, includeInactive, false)); }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = tf; t != null; t = t.parentT)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                Component c = t.gameObject.GetComponent(typeof(T));
-                if (c != null) return (T)(object)c;
-            }
-            return default(T);
-        }
 
         internal List<Component> Collect(Type type, bool children, bool includeInactive, bool firstOnly)
         {

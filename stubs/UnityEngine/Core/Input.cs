@@ -76,9 +76,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return now.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return now.Contains(key) && !before.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return before.Contains(key) && !now.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(Parse(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
 
         static bool Button(string name, Func<KeyCode, bool> test)
         {
@@ -96,7 +94,7 @@ namespace UnityEngine
         public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 
         // Horizontal and Vertical follow the arrow and WASD keys unless an axis value is held.
-        public static float GetAxisRaw(string axisName)
+        internal static float GetAxisRaw(string axisName)
         {
             float v;
             if (axes.TryGetValue(axisName, out v)) return v;

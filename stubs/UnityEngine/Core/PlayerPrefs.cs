@@ -51,15 +51,8 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values().ContainsKey(key); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
 
-        public static void DeleteKey(string key)
-        {
-            Values().Remove(key);
-            Save();
-        }
-
-        public static void Save()
+        internal static void Save()
         {
             List<string> lines = new List<string>();
             foreach (KeyValuePair<string, object> kv in Values())

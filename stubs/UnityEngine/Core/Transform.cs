@@ -95,7 +95,7 @@ namespace UnityEngine
             return parentT == null ? p : parentT.TransformPoint(p);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 position)
+        internal Vector3 InverseTransformPoint(Vector3 position)
         {
             Vector3 p = parentT == null ? position : parentT.InverseTransformPoint(position);
             return Divide(Quaternion.Inverse(lr) * (p - lp), ls);

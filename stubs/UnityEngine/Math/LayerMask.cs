@@ -6,6 +6,5 @@ namespace UnityEngine
         internal int value;
 
         public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int intVal) { LayerMask m; m.value = intVal; return m; }
     }
 }

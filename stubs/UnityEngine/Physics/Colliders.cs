@@ -56,7 +56,7 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
+        internal Vector3 center;
         public float radius = 0.5f;
 
         internal override Shape WorldShape()
@@ -66,7 +66,7 @@ namespace UnityEngine
         }
     }
 
-    public class BoxCollider : Collider
+    internal class BoxCollider : Collider
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
@@ -82,7 +82,7 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
+    internal class CapsuleCollider : Collider
     {
         public Vector3 center;
         public float radius = 0.5f;

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Material(string name)
+        internal Material(string name)
         {
             this.name = name;
             color = Color.white;
@@ -20,16 +20,16 @@ namespace UnityEngine
 
     public sealed class Mesh : Object
     {
-        public Mesh(string name) { this.name = name; }
+        internal Mesh(string name) { this.name = name; }
     }
 
     public class Texture : Object
     {
-        public Texture(string name) { this.name = name; }
+        internal Texture(string name) { this.name = name; }
     }
 
     public sealed class Texture2D : Texture
     {
-        public Texture2D(string name) : base(name) { }
+        internal Texture2D(string name) : base(name) { }
     }
 }

@@ -16,7 +16,7 @@ namespace UnityEngine.EventSystems
     {
         internal EventSystem eventSystem;
 
-        public BaseEventData(EventSystem eventSystem)
+        internal BaseEventData(EventSystem eventSystem)
         {
             this.eventSystem = eventSystem;
         }
@@ -24,7 +24,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        internal PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
     }

@@ -31,7 +31,7 @@ namespace UnityEngine.Events
             calls.RemoveAll(c => c.Equals(call));
         }
 
-        public void Invoke()
+        internal void Invoke()
         {
             foreach (UnityAction call in calls.ToArray())
                 call();
