@@ -18,4 +18,9 @@ public class CharAnimEvents : MonoBehaviour
 			fragGran.ThrowGrenade();
 		}
 	}
+
+	public void FinishedReload ()
+	{
+		_char._eventMgr.Raise (new Events.Char.FinishedReload ());
+	}
 }

@@ -42,10 +42,10 @@ public class GamemodeManager : MonoBehaviour {
 		inst = this;
 		//Find Gamemodes
 		FindGamemodes();
-		//Set inital Gamemode
-		InitializeSelectedGamemode();
 		//Get CurrentGamemode
 		FindCurrentGameMode();
+		//Set inital Gamemode
+		InitializeSelectedGamemode();
 
 		
 	}

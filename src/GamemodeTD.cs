@@ -17,6 +17,11 @@ public class GamemodeTD : GamemodeBase {
 		// Collects this mode's spawn points from its children once it is active.
 		spwanPoints = GetComponentsInChildren<SpwanPoint>();
 	}
+	public override void RestartRound()
+	{
+		base.RestartRound();
+		ResetRoundTime();
+	}
 	public override void OnTearDown()
 	{
 		base.OnTearDown();

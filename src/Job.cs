@@ -52,6 +52,7 @@ public class Job
 
     IEnumerator Run(int run)
     {
+        yield return null; // as Prime31's job: the routine's first step waits a frame
         while (run == _run)
         {
             if (_paused)

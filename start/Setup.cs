@@ -6,5 +6,8 @@ public static class Setup
     public static void RegisterAll()
     {
         Start.Scenes.MenuScenes.Register();
+        Start.Scenes.LevelScene.Register();
+        Start.Scenes.PlayerPrefab.Register();
+        Start.Scenes.AiPrefab.Register();
     }
 }

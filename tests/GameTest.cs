@@ -29,4 +29,12 @@ public abstract class GameTest
     protected static string TextOf(string inputPath) { return GameConsole.FindPath(inputPath).GetComponent<InputField>().text; }
 
     protected static void LogIn() { Run("type UI/Login/UserName Alice", "click UI/Login/Accept", "frames 3"); }
+
+    // Logs in and creates a game for 10 on map Test in that mode; the level is loaded and the player made when it returns.
+    protected static void EnterGame(GamemodeType mode)
+    {
+        LogIn();
+        Run("click UI/MainMenu/CreateGame", "type UI/CreateGame/GameName Arena", "type UI/CreateGame/MaxPlayers 10", "click UI/CreateGame/Maps/Test",
+            "click UI/CreateGame/Modes/" + mode, "click UI/CreateGame/Create", "frames 3");
+    }
 }

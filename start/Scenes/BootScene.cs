@@ -27,8 +27,8 @@ namespace Start.Scenes
             UIServerBrowser browser = Browser(root);
             UICreateGameMenu create = CreateGame(root);
             mgr._uiOptions = Options(root);
-            Btn("Browse", menu.transform, "Browse games", () => browser.Draw(true));
-            Btn("CreateGame", menu.transform, "Create game", () => create.Draw(true));
+            Btn("Browse", menu.transform, "Browse games", () => { menu.Draw(false); browser.Draw(true); });
+            Btn("CreateGame", menu.transform, "Create game", () => { menu.Draw(false); create.Draw(true); });
             Btn("Options", menu.transform, "Options", () => mgr._uiOptions.Draw(true));
             Btn("Quit", menu.transform, "Quit", gm.QuitApplication);
             mgr._mainMenu = menu;
@@ -114,7 +114,7 @@ namespace Start.Scenes
             browser.ServerInfoPrefab = Prefab("UI/ServerInfo");
             browser.serverInfoParent = Rect("Rows", t, 600, 400);
             Btn("Join", t, "Join", browser.OnButtonJoinGame);
-            Btn("Back", t, "Back", () => browser.Draw(false));
+            Btn("Back", t, "Back", () => { browser.Draw(false); UIManager.inst._mainMenu.Draw(true); });
             return browser;
         }
 
@@ -138,7 +138,7 @@ namespace Start.Scenes
                 Btn(mode.ToString(), modes, mode.ToString(), () => create.SetGameMode(index));
             }
             Btn("Create", t, "Create", create.OnCreateButton);
-            Btn("Back", t, "Back", create.OnBackButton);
+            Btn("Back", t, "Back", () => { create.OnBackButton(); UIManager.inst._mainMenu.Draw(true); });
             return create;
         }
 
@@ -271,9 +271,9 @@ namespace Start.Scenes
             Transform t = hud.transform;
             hud.quickInfoPrefab = Prefab("UI/QuickInfo");
             hud.ammoText = Txt("Ammo", t, "-");
-            hud.healthText = Txt("Health", t);
+            hud.healthText = Txt("Health", t, "100");
             hud.timeText = Txt("Time", t);
-            hud.fireModeTxt = Txt("FireMode", t);
+            hud.fireModeTxt = Txt("FireMode", t, "Semi");
             hud.hitIndicatorImage = Img("HitIndicator", t);
             Wire.Set(hud, "_teamMember3dHud.HudOverlayTextPrefab", Prefab("UI/OverlayText"), "_teamMember3dHud._overlaysParent", Rect("Overlays", t, 1920, 1080));
 

@@ -76,6 +76,10 @@ namespace BehaviorDesigner.Runtime
                 return;
             running = false;
             RootTask.Abort();
+            List<Task> tasks = new List<Task>();
+            RootTask.Collect(tasks);
+            foreach (Task task in tasks)
+                task.OnBehaviorComplete();
         }
 
         void Update()

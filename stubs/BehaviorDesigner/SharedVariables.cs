@@ -40,6 +40,12 @@ namespace BehaviorDesigner.Runtime
     public class SharedTransform : SharedVariable<Transform> { }
 
     [Serializable]
+    public class SharedString : SharedVariable<string>
+    {
+        public static implicit operator SharedString(string value) { return new SharedString { mValue = value }; }
+    }
+
+    [Serializable]
     public class SharedVector3 : SharedVariable<Vector3>
     {
         public static implicit operator SharedVector3(Vector3 value) { return new SharedVector3 { mValue = value }; }

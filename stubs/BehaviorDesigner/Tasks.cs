@@ -1,4 +1,4 @@
-// Stand-in for Behavior Designer's task classes (Task, Action, Conditional, the composites, the task attributes).
+// Stand-in for Behavior Designer's task classes (Task, Action, Conditional, the composites, HasReceivedEvent, the task attributes).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,6 +23,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         public virtual TaskStatus OnUpdate() { return TaskStatus.Success; }
         public virtual void OnEnd() { }
         public virtual void OnReset() { }
+        public virtual void OnBehaviorComplete() { }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -122,7 +123,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
 
         // Re-evaluates the leading conditional children as this composite would combine them
-        // (Inactive when it has none).
+        // (Inactive when it has none); as in Behavior Designer only their OnUpdate runs.
         internal TaskStatus Conditions()
         {
             TaskStatus result = TaskStatus.Inactive;
@@ -131,9 +132,7 @@ namespace BehaviorDesigner.Runtime.Tasks
                 if (!(child is Conditional))
                     break;
                 result = StopOn == TaskStatus.Success ? TaskStatus.Failure : TaskStatus.Success;
-                child.OnStart();
                 TaskStatus status = child.OnUpdate();
-                child.OnEnd();
                 if (status == StopOn)
                     return status;
             }
@@ -165,6 +164,19 @@ namespace BehaviorDesigner.Runtime.Tasks
     internal class Selector : Composite
     {
         internal override TaskStatus StopOn { get { return TaskStatus.Success; } }
+    }
+
+    // Succeeds once the running tree has been sent the event named eventName since this task last ended.
+    [Serializable]
+    public class HasReceivedEvent : Conditional
+    {
+        public SharedString eventName = "";
+        [NonSerialized] bool received;
+
+        public override void OnAwake() { owner.EventReceived += name => received |= owner.IsRunning && name == eventName.Value; }
+        public override TaskStatus OnUpdate() { return received ? TaskStatus.Success : TaskStatus.Failure; }
+        public override void OnEnd() { received = false; }
+        public override void OnBehaviorComplete() { received = false; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

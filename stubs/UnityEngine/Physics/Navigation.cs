@@ -24,7 +24,8 @@ namespace UnityEngine
             return true;
         }
 
-        // The nearest border point of the top face of the box collider right under position.
+        // The nearest border point of the top face of the box collider right under position, or of
+        // the footprint of a static box standing on it (an obstacle cut out of the nav mesh).
         internal static bool FindClosestEdge(Vector3 position, Transform ignore, out NavMeshHit hit)
         {
             hit = new NavMeshHit();
@@ -49,6 +50,15 @@ namespace UnityEngine
             hit.distance = gaps[e];
             hit.normal = -outward;
             hit.hit = true;
+            foreach (Collider c in Physics.Colliders())
+            {
+                if (!(c is BoxCollider) || c.isTrigger || !c.gameObject.isStatic || c == ground.collider) continue;
+                Vector3 q = c.WorldShape().Closest(position), away = new Vector3(position.x - q.x, 0f, position.z - q.z);
+                if (Math.Abs(q.y - top.y) > 1f || away.magnitude >= hit.distance || away.magnitude < 1e-3f) continue;
+                hit.position = new Vector3(q.x, top.y, q.z);
+                hit.distance = away.magnitude;
+                hit.normal = away.normalized;
+            }
             return true;
         }
     }
