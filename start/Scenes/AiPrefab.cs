@@ -57,6 +57,7 @@ namespace Start.Scenes
 
             Obj("Eye", t).AddComponent<Perspective>().transform.localPosition = new Vector3(0f, 1.6f, 0.1f);
             GameObject sensor = Obj("Sensor", t);
+            sensor.layer = 2; // Ignore Raycast: bullets and sight lines pass the trigger
             sensor.transform.localPosition = new Vector3(0f, 1f, 0f);
             PotTargetsCheck check = sensor.AddComponent<PotTargetsCheck>();
             check.sphere = sensor.AddComponent<SphereCollider>();

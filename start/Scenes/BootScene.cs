@@ -46,9 +46,9 @@ namespace Start.Scenes
             mgr._Loadout.weaponButtonParent = Rect("Weapons", mgr._Loadout.transform, 300, 400);
             mgr._LoadoutSlots = LoadoutSlots(root);
             mgr._uiSquadOverview = Squads(root);
+            mgr._Hud = Hud(root);
             UIIngameMenu ingame = InGameMenu(root, mgr);
             mgr._inGameMenu = ingame;
-            mgr._Hud = Hud(root);
             mgr._Scoreboard = Scoreboard(root, ingame);
             UIPersonalInfo info = Add<UIPersonalInfo>("PersonalInfo", root);
             Wire.Set(info, "_uiPersonalinfoPrefab", Prefab("UI/PersonalInfoMsg"), "_msgParent", Rect("Messages", info.transform, 400, 200));
@@ -267,8 +267,11 @@ namespace Start.Scenes
 
         static HUD_UI Hud(Transform root)
         {
+            // The feed is made first so that its Start, which hides it, runs before the HUD's hides the whole HUD.
+            UIKillfeed feed = Add<UIKillfeed>("Killfeed", null);
             HUD_UI hud = Add<HUD_UI>("Hud", root);
             Transform t = hud.transform;
+            feed.transform.SetParent(t);
             hud.quickInfoPrefab = Prefab("UI/QuickInfo");
             hud.ammoText = Txt("Ammo", t, "-");
             hud.healthText = Txt("Health", t, "100");
@@ -277,7 +280,6 @@ namespace Start.Scenes
             hud.hitIndicatorImage = Img("HitIndicator", t);
             Wire.Set(hud, "_teamMember3dHud.HudOverlayTextPrefab", Prefab("UI/OverlayText"), "_teamMember3dHud._overlaysParent", Rect("Overlays", t, 1920, 1080));
 
-            UIKillfeed feed = Add<UIKillfeed>("Killfeed", t);
             feed.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 150);
             feed.uiKillfeedMessagePrefab = Prefab("UI/KillfeedMessage");
 

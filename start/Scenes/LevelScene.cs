@@ -74,6 +74,7 @@ namespace Start.Scenes
             GameObject go = Obj(name, parent);
             go.transform.position = position;
             go.AddComponent<SphereCollider>().isTrigger = true;
+            go.layer = 2; // Ignore Raycast: bullets and sight lines pass the trigger
             go.GetComponent<SphereCollider>().radius = 6;
             go.AddComponent<PhotonView>();
             CaptureArea area = go.AddComponent<CaptureArea>();
