@@ -80,6 +80,7 @@ public class BotJobTests : GameTest
         RunUntil(() => bot._targetAct == null, 3f);
         Assert.Null(bot._targetAct);
         Assert.Empty(bot._targetPotList);
+        Assert.Null(tree.GetVariable("Target").GetValue());
 
         Me.transform.position = new Vector3(-10f, 0.9f, -16f);
         RunUntil(() => !Me.isAlive, 30f);

@@ -615,11 +615,10 @@ namespace AI
         {
             if (_targetPotList.Contains(t))
             {
-                // Dropping the active target clears it directly, without SetTarget, so the tree
-                // variable keeps the old transform.
+                // Dropping the active target clears the tree variable too.
                 if (t == _targetAct)
                 {
-                    _targetAct = null;
+                    SetTarget(null);
                 }
                 _targetPotList.Remove(t);
             }
