@@ -4,24 +4,21 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class AccountJobTests : GameTest, IDisposable
+public class AccountJobTests : GameTest
 {
-    readonly AccountServer server = new AccountServer();
     readonly StringWriter log = new StringWriter();
     readonly TextWriter stdout = Console.Out;
 
     public AccountJobTests()
     {
-        server.Start(0);
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
+        StartAccounts();
         Console.SetOut(log);
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
         Console.SetOut(stdout);
-        Environment.SetEnvironmentVariable("http_proxy", null);
-        server.Stop();
+        base.Dispose();
     }
 
     static void Calls(params string[] lines)
@@ -40,7 +37,7 @@ public class AccountJobTests : GameTest, IDisposable
         Run("click UI/Login/Register/Accept", "frames 2");
         Assert.Contains("User bob already exists", log.ToString());
 
-        server.Stop();
+        accounts.Stop();
         Run("click UI/Login/Register/Accept", "frames 2");
         Assert.Contains("ERROR: Couldnt connect", log.ToString());
     }

@@ -276,23 +276,13 @@ public class CombatJobTests : GameTest
     [Fact]
     public void AnAccountsKillEarnsFiveXpOnTheServer()
     {
-        AccountServer server = new AccountServer();
-        server.Start(0);
-        System.Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
-        try
-        {
-            Run("type UI/Login/UserName Alice", "call GameMaster/InternetCalls InternetCalls.DoRegister alice pw Alice", "frames 2",
-                "call GameMaster/InternetCalls InternetCalls.DoLogin alice pw", "frames 3");
-            Spawn("Assault");
-            KillABot(AddBot());
-            Assert.Equal("Enemy killed + 5 XP", Row("UI/PersonalInfo/Messages/PersonalInfoMsg(Clone)#2"));
-            Run("call GameMaster/InternetCalls InternetCalls.GetXP alice", "frames 3");
-            Assert.Equal(5, PlayerPrefs.GetInt("XP"));
-        }
-        finally
-        {
-            System.Environment.SetEnvironmentVariable("http_proxy", null);
-            server.Stop();
-        }
+        StartAccounts();
+        Run("type UI/Login/UserName Alice", "call GameMaster/InternetCalls InternetCalls.DoRegister alice pw Alice", "frames 2",
+            "call GameMaster/InternetCalls InternetCalls.DoLogin alice pw", "frames 3");
+        Spawn("Assault");
+        KillABot(AddBot());
+        Assert.Equal("Enemy killed + 5 XP", Row("UI/PersonalInfo/Messages/PersonalInfoMsg(Clone)#2"));
+        Run("call GameMaster/InternetCalls InternetCalls.GetXP alice", "frames 3");
+        Assert.Equal(5, PlayerPrefs.GetInt("XP"));
     }
 }

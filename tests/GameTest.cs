@@ -4,8 +4,25 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
+    protected AccountServer accounts;
+
+    // Starts the account server stand-in on a free port and points the game's WWW at it; Dispose stops it.
+    protected void StartAccounts()
+    {
+        accounts = new AccountServer();
+        accounts.Start(0);
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + accounts.Port);
+    }
+
+    public virtual void Dispose()
+    {
+        if (accounts == null) return;
+        Environment.SetEnvironmentVariable("http_proxy", null);
+        accounts.Stop();
+    }
+
     protected GameTest()
     {
         PlayerPrefs.file = Path.Combine(Path.GetTempPath(), "menujobtests-" + Environment.ProcessId + ".txt");

@@ -46,7 +46,7 @@ namespace Start.Scenes
             tree.enabled = false;
             Behaviour(tree);
             EquipmentManager equip = go.AddComponent<EquipmentManager>();
-            Wire.Set(equip, "equipSlots", new[] { new EquipmentManager.EquipmentSlot { slotType = SlotType.Main, allowedWeaponCategory = new[] { WeaponType.Rifle } } });
+            Wire.Set(equip, "equipSlots", new[] { PlayerPrefab.Slot(SlotType.Main, WeaponType.Rifle) });
             Wire.Set(go.AddComponent<CharSceneEffectController>(), "_outfitsForSide", new[] { Outfit(Side.Allies), Outfit(Side.Axis) });
             Ragdoll ragdoll = go.AddComponent<Ragdoll>();
             ragdoll.ragdollPrefab = Prefab("Items/Ragdoll");
@@ -100,11 +100,8 @@ namespace Start.Scenes
         // Target in sight: stand and shoot. Hit: run to cover. Otherwise walk to the nearest area to take, or patrol.
         static void Behaviour(Tree tree)
         {
-            foreach (SharedVariable v in new SharedVariable[] { new SharedFloat(), new SharedInt(), new SharedTransform(), new SharedTransform(), new SharedVector3() })
-                tree.Variables.Add(v);
-            string[] names = { "Speed", "Stance", "Target", "hearedTransform", "TookHitDir" };
-            for (int i = 0; i < names.Length; i++)
-                tree.Variables[i].Name = names[i];
+            tree.Variables.AddRange(new SharedVariable[] { new SharedFloat { Name = "Speed" }, new SharedInt { Name = "Stance" },
+                new SharedTransform { Name = "Target" }, new SharedTransform { Name = "hearedTransform" }, new SharedVector3 { Name = "TookHitDir" } });
             SharedTransform area = new SharedTransform();
             tree.RootTask = Composite(new BdSelector(), AbortType.None,
                 Composite(new BdSequence(), AbortType.Both, new HasTarget(), new IstargetInSight(), State(MS.Idle), new Shoot()),

@@ -171,7 +171,7 @@ namespace Start.Scenes
             return w;
         }
 
-        static EquipmentManager.EquipmentSlot Slot(SlotType type, WeaponType category)
+        internal static EquipmentManager.EquipmentSlot Slot(SlotType type, WeaponType category)
         {
             return new EquipmentManager.EquipmentSlot { slotType = type, allowedWeaponCategory = new[] { category } };
         }
