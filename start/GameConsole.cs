@@ -43,23 +43,30 @@ public static class GameConsole
     public static GameObject FindPath(string path)
     {
         string[] names = path.Split('/');
+        int root = 0, rootN;
+        string rootName = Nth(names[0], out rootN);
         foreach (GameObject go in Engine.Objects())
         {
-            if (go.transform.parent != null || go.name != names[0]) continue;
+            if (go.transform.parent != null || go.name != rootName || ++root < rootN) continue;
             Transform t = go.transform;
             for (int i = 1; i < names.Length && t != null; i++)
             {
-                // NAME#N is the Nth child of that name, for rows made from one prefab.
-                string name = names[i];
-                int hash = name.LastIndexOf('#'), n;
-                if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n)) n = 1;
-                else name = name.Substring(0, hash);
+                int n;
+                string name = Nth(names[i], out n);
                 List<Transform> same = t.children.FindAll(c => c.name == name);
                 t = n >= 1 && n <= same.Count ? same[n - 1] : null;
             }
             if (t != null) return t.gameObject;
         }
         return null;
+    }
+
+    // NAME#N is the Nth object of that name among its siblings, for rows made from one prefab and for bots.
+    static string Nth(string name, out int n)
+    {
+        int hash = name.LastIndexOf('#');
+        if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n)) { n = 1; return name; }
+        return name.Substring(0, hash);
     }
 
     sealed class ConsoleError : Exception

@@ -1,5 +1,6 @@
 // The bot jobs of issue 13 (add and remove, perceive, act, die and respawn, squad orders), driven through the console.
 using System;
+using System.Collections.Generic;
 using AI;
 using FPS;
 using Player;
@@ -135,21 +136,33 @@ public class BotJobTests : GameTest
     }
 
     [Fact]
-    public void ASquadOrderMovesTheGroupToTheMarkerAndTheBotsReportIt()
+    public void ASquadOrderSendsTheBotsTheMasterAddedToTheMarkerAndEachReportsIt()
     {
         EnterGame(GamemodeType.Objective);
+        // Both areas are Axis's, so the bots walk nowhere of their own.
         Run("click UI/ChooseTeam/Allies", "call GamemodeManager/Objective/AreaA CaptureArea.ChangeOwner Axis",
-            "call GamemodeManager/Objective/AreaB CaptureArea.ChangeOwner Axis", "click UI/InGameMenu/Master/AddBot", "wait 3",
-            "call AIGroupLeader AIGroupLeader.set_enabled true", "frames 2", "call AIGroupLeader AIGroupLeader.SetOrder MoveTo", "wait 1");
-        AIController bot = AIMgr.inst._aiList[0];
-        AIGroupLeader leader = GameConsole.FindPath("AIGroupLeader").GetComponent<AIGroupLeader>();
-        Assert.Same(bot, Assert.Single(leader._group._memberList));
-        Assert.Equal(OrderIndividual.MoveTo, bot.Brain._orderAct);
+            "call GamemodeManager/Objective/AreaB CaptureArea.ChangeOwner Axis", "click UI/InGameMenu/Master/AddBot", "click UI/InGameMenu/Master/AddBot", "wait 3",
+            "call AIGroupLeader AIGroupLeader.SetOrder NONE", "wait 2");
+        Assert.All(AIMgr.inst._aiList, b => Assert.Equal(OrderIndividual.NONE, b.Brain._orderAct));
 
-        RunUntil(() => bot.Brain.orderStatus._isOrderCompleted, 30f);
-        Assert.True(bot.Brain.orderStatus._isOrderCompleted);
-        Assert.Equal(OrderIndividual.NONE, bot.Brain._orderAct);
-        Assert.True(Dist(bot, GameConsole.FindPath("AIGroupLeader/Target").transform.position) < 4f);
-        Assert.True(leader.IsGroupOnTarget(5f));
+        Run("call AIGroupLeader AIGroupLeader.SetOrder MoveTo", "wait 3");
+        Vector3 marker = GameConsole.FindPath("AIGroupLeader/Target").transform.position;
+        Assert.Equal(2, AIMgr.inst._aiList.Count);
+        foreach (AIController bot in AIMgr.inst._aiList)
+        {
+            Assert.Equal(OrderIndividual.MoveTo, bot.Brain._orderAct);
+            Assert.True(Vector3.Distance(bot.Brain.posDict[Positions.MoveTo], marker) < 3f);
+        }
+
+        // Each bot's distance to the marker when it reports its order done.
+        Dictionary<AIController, float> reportedAt = new Dictionary<AIController, float>();
+        RunUntil(() =>
+        {
+            foreach (AIController b in AIMgr.inst._aiList)
+                if (b.Brain._orderAct == OrderIndividual.NONE && !reportedAt.ContainsKey(b)) reportedAt[b] = Dist(b, marker);
+            return reportedAt.Count == 2;
+        }, 60f);
+        Assert.Equal(2, reportedAt.Count);
+        Assert.All(reportedAt.Values, d => Assert.True(d < 4f));
     }
 }

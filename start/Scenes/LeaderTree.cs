@@ -1,4 +1,4 @@
-// The level's squad leader AI: an AIGroupLeader (off until bots exist) with its node tree and target marker, and the AIGenearal over it.
+// The level's squad leader AI: an AIGroupLeader whose group is the bot list of AIMgr, with its node tree and target marker, and the AIGenearal over it.
 using AI;
 using AI.BehaviorTree;
 using FPS;
@@ -10,13 +10,13 @@ namespace Start.Scenes
     public static class LeaderTree
     {
         // Once a second the tree checks for a move order; with one it sends the group to the marker.
-        public static void Build(Vector3 target)
+        public static void Build(Vector3 target, AIMgr bots)
         {
             GameObject go = Obj("AIGroupLeader", null);
             AIGroupLeader leader = go.AddComponent<AIGroupLeader>();
             leader._side = Side.Axis;
-            leader._group = new Group();
-            leader.enabled = false;
+            // The master adds bots after the leader's Start, so its group shares the list they are added to and removed from.
+            leader._group = new Group { _memberList = bots._aiList };
             Transform marker = Obj("Target", go.transform).transform;
             marker.position = target;
 

@@ -39,7 +39,8 @@ namespace Start.Scenes
             Obj("SpwanController", null).AddComponent<SpwanController>();
             GameObject ai = Obj("AIMgr", null);
             ai.AddComponent<PhotonView>();
-            ai.AddComponent<AIMgr>().maxAiCount = 8;
+            AIMgr bots = ai.AddComponent<AIMgr>();
+            bots.maxAiCount = 8;
             GameObject squads = Obj("SquadManager", null);
             squads.AddComponent<PhotonView>();
             squads.AddComponent<SquadManager>();
@@ -49,7 +50,7 @@ namespace Start.Scenes
             cam.AddComponent<Camera>();
             cam.AddComponent<DeathCam>();
             Obj("InRoomChatOWN", null).AddComponent<InRoomChatOWN>();
-            LeaderTree.Build(new Vector3(-20, 0, 0));
+            LeaderTree.Build(new Vector3(-20, 0, 0), bots);
         }
 
         static void Surface(string name, string tag, Vector3 position, Vector3 size)
