@@ -137,6 +137,17 @@ public class CombatJobTests : GameTest
     }
 
     [Fact]
+    public void RWhileTheBoltCyclesReloadsOnceTheBoltHasEnded()
+    {
+        Spawn("Rifleman");
+        Run("key Fire1", "frames 25", "key R", "wait 4");
+        Assert.False(Gun._isReloading);
+        Assert.Equal("5 / 29", Ammo);
+        Run("key Fire1", "frames 2");
+        Assert.Equal("4 / 29", Ammo);
+    }
+
+    [Fact]
     public void NumberKeysHolsterTheWeaponAndDrawTheSlotsOne()
     {
         Spawn("Assault");

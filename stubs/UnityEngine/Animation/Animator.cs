@@ -108,10 +108,12 @@ namespace UnityEngine
         }
 
         // Each frame: a set trigger wins, a finished one-shot state ends, otherwise the parameters pick the state.
+        // One-shot states are entered from the idle state, so a trigger set while one plays waits until it has ended.
         internal void Tick()
         {
             framesInState++;
-            AnimatorStateData to = states.Find(s => s.trigger != null && GetBool(s.trigger));
+            bool busy = current != null && !current.Loops && time < current.length;
+            AnimatorStateData to = busy ? null : states.Find(s => s.trigger != null && GetBool(s.trigger));
             if (to != null)
             {
                 bools[to.trigger] = false;
