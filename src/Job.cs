@@ -52,7 +52,7 @@ public class Job
 
     IEnumerator Run(int run)
     {
-        yield return null; // as Prime31's job: the routine's first step waits a frame
+        yield return null; // Sense.OnEnable makes its job before Sense.Start sets ai, which Perspective.Do reads at its first step
         while (run == _run)
         {
             if (_paused)
