@@ -38,7 +38,7 @@ public class InternetCalls : MonoBehaviour
         post.AddField("user", user);
         post.AddField("password", pass);
 
-        string url = "http://accounts.example/login.php";
+        string url = "https://accounts.example/login.php";
         WWW w = new WWW(url , post);
         StartCoroutine(Login(w, user));
     }
@@ -81,7 +81,7 @@ public class InternetCalls : MonoBehaviour
         post.AddField("user", user);
         post.AddField("password", pass);
         post.AddField("name", name);
-        string url = "http://accounts.example/register.php";
+        string url = "https://accounts.example/register.php";
         WWW w = new WWW(url, post);
         StartCoroutine(Register(w));
 
@@ -140,6 +140,7 @@ public class InternetCalls : MonoBehaviour
     {
         int oldXP = PlayerPrefs.GetInt("XP");
         int newXP = oldXP + xpDelta;
+        PlayerPrefs.SetInt("XP", newXP);
         SetXP(user, newXP);
     }
     public void SetXP(string user, int xp)

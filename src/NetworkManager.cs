@@ -110,7 +110,7 @@ public class NetworkManager : Photon.MonoBehaviour
 	{
 		 
 		PhotonNetwork.Disconnect ();
-		UserManager.inst._isLoggedIn = true;
+		UserManager.inst._isLoggedIn = false;
 		 
 
 	}

@@ -61,8 +61,9 @@ public class AccountJobTests : GameTest
     [Fact]
     public void AdjustXpAddsToTheServersXp()
     {
-        Calls("DoRegister bob pw Bobby", "DoLogin bob pw", "AdjustXP bob 5", "GetXP bob");
+        Calls("DoRegister bob pw Bobby", "DoLogin bob pw", "AdjustXP bob 5", "AdjustXP bob 3", "GetXP bob");
         Assert.Contains("XP of bob set to 5", log.ToString());
-        Assert.Equal(5, PlayerPrefs.GetInt("XP"));
+        Assert.Contains("XP of bob set to 8", log.ToString());
+        Assert.Equal(8, PlayerPrefs.GetInt("XP"));
     }
 }

@@ -1,9 +1,13 @@
 // Stand-in for the accounts web server (register.php, login.php, GetXp.php, SetXp.php): HTTP on 127.0.0.1, users in memory.
+// HTTPS requests come through the proxy as a CONNECT tunnel, answered with the stand-in's own certificate for accounts.example.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -14,12 +18,14 @@ public sealed class AccountServer
 
     readonly Dictionary<string, User> users = new Dictionary<string, User>();
     TcpListener listener;
+    X509Certificate2 certificate;
 
     public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
 
     // Port 0 takes a free port.
     public void Start(int port)
     {
+        certificate = Certificate();
         listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
         TcpListener l = listener;
@@ -33,13 +39,50 @@ public sealed class AccountServer
 
     public void Stop() { listener.Stop(); }
 
-    // One request a connection; the proxy form (POST http://host/page.php) and the plain one both end in the page name.
+    // Made on the first start and kept in the user's certificate store, its public part among the user's trusted roots.
+    static X509Certificate2 Certificate()
+    {
+        const string subject = "CN=accounts.example";
+        X509Certificate2 cert = null;
+        using (X509Store my = new X509Store(StoreName.My, StoreLocation.CurrentUser))
+        {
+            my.Open(OpenFlags.ReadWrite);
+            foreach (X509Certificate2 c in my.Certificates.Find(X509FindType.FindBySubjectDistinguishedName, subject, false))
+                if (c.HasPrivateKey && c.NotAfter > DateTime.Now.AddDays(1)) cert = c;
+            if (cert == null)
+            {
+                CertificateRequest request = new CertificateRequest(subject, RSA.Create(2048), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                SubjectAlternativeNameBuilder names = new SubjectAlternativeNameBuilder();
+                names.AddDnsName("accounts.example");
+                request.CertificateExtensions.Add(names.Build());
+                cert = X509CertificateLoader.LoadPkcs12(request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(10)).Export(X509ContentType.Pfx), null);
+                my.Add(cert);
+            }
+        }
+        using (X509Store root = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
+        {
+            root.Open(OpenFlags.ReadWrite);
+            root.Add(X509CertificateLoader.LoadCertificate(cert.RawData));
+        }
+        return cert;
+    }
+
+    // One request a connection (inside the tunnel for HTTPS); the proxy form (POST http://host/page.php) and the plain one both end in the page name.
     void Serve(TcpClient c)
     {
         using (c)
-        using (NetworkStream s = c.GetStream())
         {
+            Stream s = c.GetStream();
             string[] head = ReadHead(s).Split("\r\n");
+            if (head[0].StartsWith("CONNECT "))
+            {
+                byte[] open = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection Established\r\n\r\n");
+                s.Write(open, 0, open.Length);
+                SslStream tls = new SslStream(s);
+                tls.AuthenticateAsServer(certificate);
+                s = tls;
+                head = ReadHead(s).Split("\r\n");
+            }
             string target = head[0].Split(' ')[1];
             string type = "";
             int length = 0;
