@@ -90,8 +90,8 @@ public class HUDChat : UnityEngine.MonoBehaviour {
                 yield return null;
             }
             else if(diff < 0){ // if diff < 0 then there are messages that need to get deleted
-                for(int i = 0; i < diff; ++i){
-                    _chatMsgList.RemoveRange(0, Mathf.Abs(diff));
+                for(int i = 0; i < -diff; ++i){
+                    RemoveChatMsg(_chatMsgList[0]);
                 }
                 yield return null;
             }

@@ -74,6 +74,10 @@ public class HUD_UI : UISubManager
         StopAllCoroutines();
     }
 
+    void OnDestroy(){
+        AIMgr.aiRemovedEvent -= ClearOverlayObjects;
+    }
+
     void Update(){
         // update position of 3d hud        
             if(player){
@@ -251,6 +255,7 @@ public class HUD_UI : UISubManager
             {
                 Destroy(_teamMember3dHud._overlayDict[c]._root.gameObject);
                 _teamMember3dHud._overlayDict.Remove(c);
+                i--;
             }
         }
 	}

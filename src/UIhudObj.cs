@@ -338,7 +338,10 @@ public class UIhudObj : UIGamemodeSpecific
 
         public void Init(PlayerController player)
         {
-            // Only the dictionary is cleared; icons from an earlier Init stay under the parent.
+            // Icons from an earlier Init, e.g. the last game's, are destroyed before the dictionary
+            // is cleared.
+            foreach (UIAreaIcon icon in _areaIconsDict.Keys)
+                Destroy(icon.gameObject);
             _areaIconsDict.Clear();
 
             GamemodeObj gmObj = GamemodeManager.CurrentGamemode as GamemodeObj;
@@ -391,7 +394,7 @@ public class UIhudObj : UIGamemodeSpecific
                     if (c.Value.capturedValue != c.Value.captureValueMax && c.Value.capturedValue != 0)
                     {
                         Color secondSideColor = HelperFPS.GetFriendlyOrEnemyColor(player._mySide, c.Value.superiorSide);
-                        iconColor = Color.Lerp(c.Key._backgroundImg.color, secondSideColor, c.Value.capturedValue * 0.01f);
+                        iconColor = Color.Lerp(HelperFPS.GetFriendlyOrEnemyColor(player._mySide, c.Value.ownedBy), secondSideColor, c.Value.capturedValue * 0.01f);
 
                     }
                     else

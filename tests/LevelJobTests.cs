@@ -136,4 +136,17 @@ public class LevelJobTests : GameTest
         Assert.Single(InRoomChatOWN.Inst.messages);
         Assert.False(HUDChat.inst.IsReadyToWrite);
     }
+
+    [Fact]
+    public void ASecondGameShowsOnlyItsOwnChatRowsAndAreaIcons()
+    {
+        EnterGame(GamemodeType.Objective);
+        Run("click UI/ChooseTeam/Axis", "key Tab", "frames 1", "key Z", "frames 1", "type UI/Hud/Chat/Input one", "key Return", "frames 5",
+            "key Z", "frames 1", "type UI/Hud/Chat/Input two", "key Return", "frames 8", "key Tab", "frames 1", "click UI/InGameMenu/Leave", "frames 3",
+            "click UI/MainMenu/CreateGame", "type UI/CreateGame/GameName Again", "click UI/CreateGame/Create", "frames 3",
+            "click UI/ChooseTeam/Axis", "key Tab", "frames 1", "key Z", "frames 1", "type UI/Hud/Chat/Input three", "key Return", "frames 8");
+        Assert.Single(GameConsole.FindPath("UI/Hud/Chat/Messages").GetComponentsInChildren<HUDChatMessage>(true));
+        Assert.Equal("Alice: three", TextAt("UI/Hud/Chat/Messages/ChatMessage(Clone)/Text"));
+        Assert.Equal(2, GameConsole.FindPath("UI/Hud/Objective/Areas").GetComponentsInChildren<UIAreaIcon>(true).Length);
+    }
 }

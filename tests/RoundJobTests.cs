@@ -39,6 +39,8 @@ public class RoundJobTests : GameTest
         Assert.Equal("Capturing...", Status());
         Assert.InRange(AreaA.capturedValue, 1f, 99f);
         Assert.Equal(Side.None, AreaA.ownedBy);
+        Color icon = GameConsole.FindPath("UI/Hud/Objective/Areas/AreaIcon(Clone)").GetComponent<UIAreaIcon>()._backgroundImg.color;
+        Assert.Equal(1f - AreaA.capturedValue * 0.01f, icon.r, 2);
 
         Run("wait 10");
         Assert.Equal(Side.Axis, AreaA.ownedBy);
