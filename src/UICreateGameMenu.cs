@@ -61,6 +61,12 @@ public class UICreateGameMenu : UISubManager
             playerMaximum = maxPossiblePlayer;
             maxPlayerInputField.text = playerMaximum.ToString();
         }
+        // An empty field or a count under two, once the field loses focus, becomes two, one a team.
+        else if (!maxPlayerInputField.isFocused && playerMaximum < 2)
+        {
+            playerMaximum = 2;
+            maxPlayerInputField.text = playerMaximum.ToString();
+        }
 
         foreach (var b in _mapButtons)
         {
@@ -106,7 +112,7 @@ public class UICreateGameMenu : UISubManager
 
     void CreateRoom()
     {
-        // The byte cast keeps only the low 8 bits. The clamp above keeps the value at 20 or less.
+        // The byte cast keeps only the low 8 bits. The clamps above keep the value from 2 to 20.
         RoomOptions roomOptions = new RoomOptions() { maxPlayers = (byte)playerMaximum };
 
         //CUSTOM ROOM PROPERTIES

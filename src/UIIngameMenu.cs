@@ -87,8 +87,8 @@ public class UIIngameMenu : UISubManager
 
     void FixedUpdate(){
         actStats.xpText.text = PlayerPrefs.GetInt("XP").ToString();
-        actStats.classText.text = System.Enum.GetName(typeof(FPS.Class),player._myClass);
         if(player){
+            actStats.classText.text = System.Enum.GetName(typeof(FPS.Class),player._myClass);
             UpdateRespwanSuicideButton();
             UpdateButtonColor(_DisabledColorAlive);
             actStats.sideTxt.text = NetworkManager.inst.myPlayer._mySide.ToString();

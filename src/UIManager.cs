@@ -37,7 +37,10 @@ public class UIManager : MonoBehaviour
     public List<UISubManager> _uiManagerList = new List<UISubManager>();
     private void Awake()
     {
-        // The last UIManager to wake replaces the static instance. Older ones are not destroyed.
+        // The last UIManager to wake replaces the static instance and destroys the older one with
+        // its panels.
+        if (inst != null && inst != this)
+            Destroy(inst.gameObject);
         inst = this;
         DontDestroyOnLoad(gameObject);
         // Includes inactive panels, so hidden ones still receive DisableAll and player

@@ -35,9 +35,10 @@ public class UIOptions : UISubManager {
     {
         base.Start();
         _optionSettings.OptionInput.gameObject.SetActive(false);
-        // When the keys have never been saved, GetFloat returns 0, so both sliders start at zero.
-        volumeOptSlider.slider.value = PlayerPrefs.GetFloat("Volume");
-        mouseSensivityOptSlider.slider.value = PlayerPrefs.GetFloat("MouseSensivty");
+        // When the keys have never been saved, the sliders start at full volume and at 0.1, the
+        // mouse look's own sensitivity of 15.
+        volumeOptSlider.slider.value = PlayerPrefs.GetFloat("Volume", 1f);
+        mouseSensivityOptSlider.slider.value = PlayerPrefs.GetFloat("MouseSensivty", 0.1f);
     }
 
 	/// <summary>

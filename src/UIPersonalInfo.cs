@@ -63,9 +63,9 @@ public class UIPersonalInfo : UISubManager {
                 _inofList.RemoveAt(0);
             }
 
-            foreach (UIPersonalInfoMsg msg in _inofList)
+            foreach (UIPersonalInfoMsg msg in _inofList.ToArray())
             {
-                if (msg.gameObject == null || msg == null)
+                if (msg == null || msg.gameObject == null)
                 {
                     _inofList.Remove(msg);
                 }

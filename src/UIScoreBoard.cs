@@ -237,6 +237,7 @@ public class UIScoreBoard : UISubManager {
         {
             leaveGameButton.SetActive(false);
             _roundRestartTimer._parent.gameObject.SetActive(false);
+            _winnerinfo.parent.SetActive(false);
         }
 	}
 }

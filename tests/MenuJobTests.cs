@@ -33,6 +33,8 @@ public class MenuJobTests : GameTest
 
         Run("type UI/CreateGame/MaxPlayers 7", "frames 1");
         Assert.Equal("8", TextOf("UI/CreateGame/MaxPlayers"));
+        Run("type UI/CreateGame/MaxPlayers -5", "frames 1");
+        Assert.Equal("2", TextOf("UI/CreateGame/MaxPlayers"));
         Run("type UI/CreateGame/MaxPlayers 31", "frames 1");
         Assert.Equal("20", TextOf("UI/CreateGame/MaxPlayers"));
 
@@ -73,8 +75,10 @@ public class MenuJobTests : GameTest
         int raised = 0;
         LogIn();
         GameMaster.inst.eventManager.AddListener<SettingsChangedEvent>(e => raised++);
-        Run("click UI/MainMenu/Options", "call UI/Options/Sensitivity/Slider Slider.set_value 0.7",
-            "call UI/Options/Volume/Slider Slider.set_value 0.25", "frames 1");
+        Run("click UI/MainMenu/Options", "frames 1");
+        Assert.Equal("10", TextAt("UI/Options/Sensitivity/Value"));
+        Assert.Equal("100", TextAt("UI/Options/Volume/Value"));
+        Run("call UI/Options/Sensitivity/Slider Slider.set_value 0.7", "call UI/Options/Volume/Slider Slider.set_value 0.25", "frames 1");
         Assert.Equal("70", TextAt("UI/Options/Sensitivity/Value"));
         Assert.Equal("25", TextAt("UI/Options/Volume/Value"));
 
