@@ -49,8 +49,7 @@ public class CaptureArea : Photon.MonoBehaviour
     
     void Awake ()
     {
-        // Starts equal to ownedBy so that a zone placed already owned is not captured again by its
-        // own side.
+        // The owner before the last change of owner.
         lastOwner = ownedBy;
         render = GetComponentsInChildren<Renderer>();
         myTransform = transform;
@@ -226,7 +225,7 @@ public class CaptureArea : Photon.MonoBehaviour
         if(charsInAreaList.Count <= 0)
             return;
         
-        for(int i = 0; i < charsInAreaList.Count; i++)
+        for(int i = charsInAreaList.Count - 1; i >= 0; i--)
         {
             Character c = charsInAreaList[i];
             if(c == null || c.isAlive == false)
@@ -291,12 +290,13 @@ public class CaptureArea : Photon.MonoBehaviour
         {
             capturedValue = 100f;
 
-            if(lastOwner != superiorSide)
+            if(ownedBy != superiorSide)
             {
                 ChangeOwner((FPS.Side)_superiorSide);
-                // The update loop stops once the zone is captured. It restarts only when a new
-                // character enters.
-                updateCaptureAreasJob.kill();
+                // The update loop stops once the zone is captured with only the new owner inside.
+                // It restarts only when a new character enters.
+                if(charsInAreaList.All(c => c._mySide == ownedBy))
+                    updateCaptureAreasJob.kill();
             }
         }
     }
@@ -348,6 +348,7 @@ public class CaptureArea : Photon.MonoBehaviour
         superiorSide = Side.None;
         pointsOwnerShip = Side.None;
         capturedValue = 0;
+        SetColor();
 
         GameMaster.inst.eventManager.Raise(new AreaCapturedEvent(this)); 
     }

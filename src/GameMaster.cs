@@ -65,6 +65,7 @@ public class GameMaster : Photon.MonoBehaviour
             // through RPC.
             if (PhotonNetwork.isMasterClient)
             {
+                StopAllCoroutines();
                 StartCoroutine(UpdateRoundConditions());
                 StartCoroutine(CountPoints());
                 SetGameStatusNETMaster(GameStatus.RoundStarted);
@@ -104,7 +105,7 @@ public class GameMaster : Photon.MonoBehaviour
         }
         while (true)
         {
-            if (ActGamestatus == GameStatus.RoundStarted)
+            if (gmObj && ActGamestatus == GameStatus.RoundStarted)
             {
                 gmObj.CountPoints();
             }

@@ -1,4 +1,6 @@
-// The round jobs of issue 15 (capture, Objective score, round end and restart, time left), typed into the console as a player would.
+// The round jobs of issues 15 and 26 (capture, Objective score, round end and restart, time left), typed into the console as a player would.
+using System;
+using System.IO;
 using Events.Char;
 using Events.Game;
 using FPS;
@@ -50,6 +52,32 @@ public class RoundJobTests : GameTest
         Color marker = GameConsole.FindPath("UI/Hud/Objective/ThreeDHud/ThreeDHudSymbol(Clone)").GetComponent<UIThreeDHudSymbol>().image.color;
         Assert.Equal(Color.blue, new Color(marker.r, marker.g, marker.b, 1f));
         Assert.Contains(AreaA, Objective.GetCaptureAreasFromSide(Side.Axis));
+
+        Run("axis Vertical 1 300", "frames 300", "axis Vertical -1 300", "frames 300", "wait 2");
+        Assert.Contains(Me, AreaA.charsInAreaList);
+        Assert.Equal(1, captured);
+    }
+
+    [Fact]
+    public void AnEnemyLeftInACapturedAreaDrainsItOnceTheCapturersAreDead()
+    {
+        PlayAxis(GamemodeType.Objective);
+        Run("call AIMgr AIMgr.CreateAI Axis Rifleman", "call AIMgr AIMgr.CreateAI Allies Rifleman", "wait 1");
+        // An Axis bot beside the player and an Allies bot against them, both standing still in AreaA.
+        foreach (AI.AIController bot in AIMgr.inst._aiList)
+        {
+            bot.BehaviorTree.DisableBehavior();
+            bot.transform.position = AreaA.transform.position;
+        }
+        WalkIntoAreaA();
+        Run("wait 12");
+        Assert.Equal(Side.Axis, AreaA.ownedBy);
+        Assert.Equal(3, AreaA.charsInAreaList.Count);
+
+        Me.GetComponent<CharVitality>().AdjCurHealthNET(-100f, Vector3.back);
+        AIMgr.inst._aiList[0].GetComponent<CharVitality>().AdjCurHealthNET(-100f, Vector3.back);
+        Run("wait 2");
+        Assert.InRange(AreaA.capturedValue, 1f, 99f);
     }
 
     [Fact]
@@ -125,9 +153,14 @@ public class RoundJobTests : GameTest
     [Fact]
     public void ATeamDeathmatchRoundEndsOnTimeWithoutAWinnerAndItsClockStartsAgain()
     {
+        TextWriter stdout = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
         PlayAxis(GamemodeType.TeamDeathmatch);
         GamemodeManager.CurrentGamemode._totalRoundTime = 3;
         Run("wait 4");
+        Console.SetOut(stdout);
+        Assert.DoesNotContain("Exception", log.ToString());
         Assert.Equal(GameStatus.RoundFinished, GameMaster.inst.ActGamestatus);
         Assert.Equal("None won", TextAt("UI/Scoreboard/Winner/Text"));
 
@@ -139,6 +172,23 @@ public class RoundJobTests : GameTest
         Assert.Equal(GameStatus.RoundStarted, GameMaster.inst.ActGamestatus);
         Run("wait 2");
         Assert.Equal(GameStatus.RoundFinished, GameMaster.inst.ActGamestatus);
+    }
+
+    [Fact]
+    public void ALevelLoadedDuringTheRestartCountdownIsNotRestartedByTheOldCountdown()
+    {
+        int starts = 0;
+        PlayAxis(GamemodeType.TeamDeathmatch);
+        GamemodeManager.CurrentGamemode._totalRoundTime = 3;
+        Run("wait 4");
+        Assert.Equal(GameStatus.RoundFinished, GameMaster.inst.ActGamestatus);
+        // The master loads the next level (here the same one) without going back to the menu.
+        PhotonNetwork.LoadLevel("Test");
+        Run("frames 3");
+        GameMaster.inst.eventManager.AddListener<GameStatusChanged>(e => starts += e._actStatus == GameStatus.RoundStarted ? 1 : 0);
+        Run("wait 20");
+        Assert.Equal(GameStatus.RoundStarted, GameMaster.inst.ActGamestatus);
+        Assert.Equal(0, starts);
     }
 
     [Fact]
