@@ -299,7 +299,7 @@ public class EquipmentManager : Photon.MonoBehaviour {
 		}
 	}
 	public void ResetAmmo(){
-		foreach(var item in _ammoDict){
+		foreach(var item in new Dictionary<AmmoType, int>(_ammoDict)){
 			if(_ammoDict.ContainsKey(item.Key)){
 				_ammoDict[item.Key] = 0;
 			}

@@ -365,7 +365,10 @@ namespace Player
                 UIManager.inst._Scoreboard.leaveGameButton.SetActive(true);
                 GameMaster.inst.StartCoroutine(UIManager.inst._Scoreboard._roundRestartTimer.Run());
 
-                deathCam.StartOverWatch(this.transform.position);
+                if (photonView.isMine)
+                {
+                    deathCam.StartOverWatch(this.transform.position);
+                }
 
                 userInput.SetCursorLock(false);
 
