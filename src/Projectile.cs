@@ -90,9 +90,9 @@ public class Projectile : MonoBehaviour
             this.gameObject.Recycle();
         }
 
-        // Drop per frame is 0.5*g*t², with t as total lifetime, so at t = 0.1 s y falls about
-        // 0.049 m that frame. Forward travel at 800 m/s and 0.02 s per frame is 16 m.
-        t2 = lifetime * lifetime;
+        // Drop per frame is the frame's share of 0.5*g*t², with t as total lifetime, so by
+        // t = 0.1 s y has fallen about 0.049 m. Forward travel at 800 m/s and 0.02 s per frame is 16 m.
+        t2 = lifetime * lifetime - (lifetime - Time.deltaTime) * (lifetime - Time.deltaTime);
 
         //snap to tr
         actpos += tr.forward * Vector3.Magnitude(velocity) * Time.deltaTime;

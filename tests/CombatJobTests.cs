@@ -55,6 +55,11 @@ public class CombatJobTests : GameTest
         Vector3 from = GameConsole.FindPath("Bullet(Clone)").transform.position;
         Run("frames 1");
         Assert.True((GameConsole.FindPath("Bullet(Clone)").transform.position - from).magnitude > 5f);
+        // 0.2 s after the shot the bullet has fallen 0.5 * g * t² below its line of fire.
+        Projectile bullet = GameConsole.FindPath("Bullet(Clone)").GetComponent<Projectile>();
+        Run("frames 9");
+        Vector3 line = from + bullet.velocity.normalized * (bullet.muzzleVelocity * 0.2f);
+        Assert.Equal(0.5f * 9.81f * 0.04f, line.y - bullet.transform.position.y, 2);
 
         ShootAt(bot.transform);
         Assert.Equal(75f, bot.GetComponent<CharVitality>().curHealth);
