@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 public class SMBAimingAllowed : StateMachineBehaviour {
 	private PlayerController player;
+	private int disallowed;
 
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
 		base.OnStateEnter (animator,stateInfo, layerIndex);
@@ -20,6 +21,7 @@ public class SMBAimingAllowed : StateMachineBehaviour {
 		base.OnStateExit(animator,stateInfo, layerIndex);
 
 		if (!animator.GetNextAnimatorStateInfo(layerIndex).IsName("Fire")) {
+			disallowed++;
 			SetAimingAllowed(false);
 			Debug.Log ("AIMING ALLOWed");
 		} else {
@@ -34,10 +36,14 @@ public class SMBAimingAllowed : StateMachineBehaviour {
 		}
 	}
 
+	// A wait that an exit to another state has outlasted allows nothing.
 	private IEnumerator DelayedAimingAllowed (float waitTime) {
 
+		int at = disallowed;
 		yield return new WaitForSeconds(waitTime);
 
-		SetAimingAllowed(true);
+		if (at == disallowed) {
+			SetAimingAllowed(true);
+		}
 	}
 }

@@ -134,11 +134,17 @@ public class CombatJobTests : GameTest
         Assert.True(rifle.isBoltReloading);
         Run("key Fire1", "frames 2");
         Assert.Equal(4, rifle._actMagAmmo);
+        // No aiming while the bolt cycles; once the rifle is back at rest, Fire2 aims again.
+        Run("key Fire2 40", "frames 40");
+        Assert.True(rifle.isBoltReloading);
+        Assert.False(Me.isAiming);
 
         Run("wait 1");
         Assert.False(rifle.isBoltReloading);
         Run("key Fire1", "frames 2");
         Assert.Equal("3 / 30", Ammo);
+        Run("wait 3", "key Fire2 5", "frames 5");
+        Assert.True(Me.isAiming);
     }
 
     [Fact]
