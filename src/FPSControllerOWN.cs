@@ -310,7 +310,7 @@ public class FPSControllerOWN : MonoBehaviour
         {
             m_Camera.transform.localPosition = m_HeadBob.DoHeadBob(m_CharacterController.velocity.magnitude + speed * (m_IsWalking ? 1f : m_RunstepLenghten));
             newCameraPosition = m_Camera.transform.localPosition;
-            newCameraPosition.y = m_Camera.transform.localPosition.y;
+            newCameraPosition.y = m_Camera.transform.localPosition.y - m_JumpBob.Offset();
         }
         else
         {

@@ -46,12 +46,14 @@ public class FPS_MouseLook : MonoBehaviour
 
 	private float rotationY;
 	private float rotationX;
+	private float recoilX;
 
 	public bool mousAimSwing = false;
 	private bool crRunning = false;
 
 	private float initMousAimSwingStrengh;
 	private float velocity;
+	private float velocityY;
 	
 	void Awake()
 	{
@@ -83,6 +85,8 @@ public class FPS_MouseLook : MonoBehaviour
 	void OnDisable()
 	{
 		GameMaster.inst.eventManager.RemoveListener<SettingsChangedEvent>(OnSettingsChanged);
+		// A swing coroutine stopped here would leave the flag set and no new one would start.
+		crRunning = false;
 	}
 	void HandleMouse()
 	{
@@ -96,7 +100,7 @@ public class FPS_MouseLook : MonoBehaviour
 			// A random damping time each frame makes the sway approach its target unevenly.
 			float smoothing = UnityEngine.Random.Range(1f,1.6f);
 			x = Mathf.SmoothDamp(x, weaponSwing.x, ref vel, smoothing * Time.smoothDeltaTime);
-			y = Mathf.SmoothDamp(y, weaponSwing.y, ref vel, smoothing * Time.smoothDeltaTime);
+			y = Mathf.SmoothDamp(y, weaponSwing.y, ref velY, smoothing * Time.smoothDeltaTime);
 			waeponAimSwingSmoothed = new Vector2(x, y);
 		}
 		else
@@ -109,18 +113,18 @@ public class FPS_MouseLook : MonoBehaviour
 		{
 			// Yaw is read back from the transform each frame, so rotation applied elsewhere is
 			// kept. Pitch accumulates in rotationY and is clamped to minimumY..maximumY.
-			rotationX = tr.localEulerAngles.y + Input.GetAxis("Mouse X") * sensitivityX * Time.smoothDeltaTime + waeponAimSwingSmoothed.x;
+			rotationX = tr.localEulerAngles.y + Input.GetAxis("Mouse X") * sensitivityX * Time.smoothDeltaTime + waeponAimSwingSmoothed.x + recoilX;
 			rotationY += Input.GetAxis("Mouse Y") * sensitivityY * Time.smoothDeltaTime + waeponAimSwingSmoothed.y;
 			rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
 			
 			currentRotationX = Mathf.SmoothDamp(currentRotationX, rotationX, ref velocity, smoothTime * Time.smoothDeltaTime);
-			currentRotationY = Mathf.SmoothDamp(currentRotationY, rotationY, ref velocity, smoothTime * Time.smoothDeltaTime);
+			currentRotationY = Mathf.SmoothDamp(currentRotationY, rotationY, ref velocityY, smoothTime * Time.smoothDeltaTime);
 			//apply final values
 			tr.localEulerAngles = new Vector3(-currentRotationY, currentRotationX, 0);
 		}
 		else if (axes == RotationAxes.MouseX)
 		{
-			rotationX = Input.GetAxis("Mouse X") * sensitivityX * Time.smoothDeltaTime + waeponAimSwingSmoothed.x;
+			rotationX = Input.GetAxis("Mouse X") * sensitivityX * Time.smoothDeltaTime + waeponAimSwingSmoothed.x + recoilX;
 			currentRotationX = Mathf.SmoothDamp(currentRotationX, rotationX, ref velocity, smoothTime * Time.smoothDeltaTime);
 			tr.Rotate(0, currentRotationX, 0);
 		}
@@ -131,6 +135,7 @@ public class FPS_MouseLook : MonoBehaviour
 			currentRotationY = Mathf.SmoothDamp(currentRotationY, rotationY, ref velocity, smoothTime * Time.smoothDeltaTime);
 			tr.localEulerAngles = new Vector3(currentRotationY, tr.localEulerAngles.y, 0);
 		}
+		recoilX = 0;
 	}
     void Start () 
     {
@@ -186,7 +191,7 @@ public class FPS_MouseLook : MonoBehaviour
 		// Recoil moves the targets rather than the transform, so the smoothing spreads the kick
 		// over frames. Pitch always climbs, and yaw jitters by up to 6% of effectValue.
 		rotationY -= effectValue * UnityEngine.Random.Range(0.1f,0.3f);
-		rotationX += effectValue * UnityEngine.Random.Range(-0.06f,0.06f);
+		recoilX += effectValue * UnityEngine.Random.Range(-0.06f,0.06f);
 	}
 	public void SetSensitivityFactor(float factor)
 	{
@@ -236,5 +241,6 @@ public class FPS_MouseLook : MonoBehaviour
 	float x;
 	float y;
 	float vel;
+	float velY;
 	private Vector2 waeponAimSwingSmoothed;
 }

@@ -91,7 +91,7 @@ namespace UnityStandardAssets.Utility
         internal float BobAmount = 0.1f;
         float offset;
 
-        internal float Offset()
+        public float Offset()
         {
             return offset;
         }
