@@ -180,6 +180,7 @@ public class EquipmentManager : Photon.MonoBehaviour {
 			item.gameObject.SetActive(false);
 		}
 		if(set && id != null){
+			activeSceneItem = null;
 			foreach(var item in sceneItems){
 				if(id == item.generalData.id){
 					item.gameObject.SetActive(set);

@@ -23,6 +23,8 @@ public class MuzzleEffect : Effect {
 	public override void PlayEffect()
 	{
 		base.PlayEffect();
+		// A newer shot's flash keeps the light on for its full time.
+		StopAllCoroutines();
 		StartCoroutine(EffectRoutine());
 	}
 	

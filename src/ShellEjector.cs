@@ -108,7 +108,8 @@ public class ShellEjector : MonoBehaviour {
 		
 		// Adding the ejector's own velocity keeps shells moving with a moving carrier instead of
 		// trailing behind it.
-		r.AddForce( forceDir + _myVelocity, ForceMode.Impulse );
+		r.AddForce( _myVelocity, ForceMode.Impulse );
+		r.AddForceAtPosition( forceDir * force, realtivForcePos, ForceMode.Impulse );
 		r.AddTorque( torqDir * torque, ForceMode.Impulse );
 	}
 

@@ -7,12 +7,14 @@ public class SoundObjectPool
 {
     public AudioClip clip;
     public string name;
+    public float volume;
 
     public SoundObjectPool(AudioClip aClip, string aName, float aVolume, GameObject soundObjPrefab)
     {
         this.soundObjPrefab = soundObjPrefab;
         clip = aClip;
         name = aName;
+        volume = aVolume;
     }
 
     public GameObject soundObjPrefab;
@@ -26,5 +28,6 @@ public class SoundObjectPool
         var sound = newObject.GetComponent<SoundObject>();
         // SoundObject recycles the instance itself once the clip has had time to finish.
         sound.PlaySound(clip);
+        sound.audiosource.volume = volume;
     }
 }

@@ -35,10 +35,10 @@ namespace UnityEngine
             sleeping = false;
         }
 
-        public void AddForceAtPosition(Vector3 force, Vector3 position)
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
         {
-            AddForce(force, ForceMode.Force);
-            AddTorque(Vector3.Cross(position - transform.position, force), ForceMode.Force);
+            AddForce(force, mode);
+            AddTorque(Vector3.Cross(position - transform.position, force), mode);
         }
 
         Vector3 Change(Vector3 f, ForceMode mode)

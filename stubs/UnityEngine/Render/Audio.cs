@@ -18,6 +18,7 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float spatialBlend { get; set; }
+        public float volume { get; set; } = 1f;
         internal AudioClip lastPlayed;
         internal float lastVolumeScale = 1f;
         internal int playCount;
