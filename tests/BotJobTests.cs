@@ -30,6 +30,16 @@ public class BotJobTests : GameTest
 
     static float Dist(Component a, Vector3 b) { return Vector3.Distance(a.transform.position, b); }
 
+    // Hits the bot and runs frames until it stands at the nav mesh edge nearest to it when hit.
+    static void TakesCoverWhenHit(AIController bot)
+    {
+        NavMeshHit edge;
+        Assert.True(bot._agent.FindClosestEdge(out edge));
+        bot.GetComponent<CharVitality>().AdjCurHealthNET(-10f, Vector3.back);
+        RunUntil(() => Dist(bot, edge.position) < 1f, 4f);
+        Assert.True(Dist(bot, edge.position) < 1f);
+    }
+
     [Fact]
     public void AddBotMakesANamedBotForTheSmallerSideAtItsBaseAndRemoveTakesTheOldest()
     {
@@ -108,11 +118,15 @@ public class BotJobTests : GameTest
 
         Run("call GamemodeManager/Objective/AreaA CaptureArea.ChangeOwner Axis", "call GamemodeManager/Objective/AreaB CaptureArea.ChangeOwner Axis");
         RunUntil(() => !bot._agent.hasPath, 10f);
-        NavMeshHit edge;
-        Assert.True(bot._agent.FindClosestEdge(out edge));
-        bot.GetComponent<CharVitality>().AdjCurHealthNET(-10f, Vector3.back);
-        RunUntil(() => Dist(bot, edge.position) < 1f, 4f);
-        Assert.True(Dist(bot, edge.position) < 1f);
+        TakesCoverWhenHit(bot);
+    }
+
+    [Fact]
+    public void ABotHitOnItsWayToAnAreaRunsToCoverFirst()
+    {
+        AIController bot = EnterWithBot();
+        RunUntil(() => bot._agent.hasPath, 3f);
+        TakesCoverWhenHit(bot);
     }
 
     [Fact]

@@ -219,12 +219,14 @@ public class CombatJobTests : GameTest
 
     static string Row(string path) { return string.Join(" ", new[] { "0", "1", "2" }.Select(i => TextAt(path + "/Text" + i))); }
 
-    // Steps behind a new bot, out of its sight, and shoots it until it dies.
+    // Steps behind a new bot, out of its sight, and shoots it until it dies; a hit bot runs for cover, so the player follows it.
     static AI.AIController KillABot(AI.AIController bot)
     {
-        Me.transform.position = bot.transform.position - bot.transform.forward * 15f;
         for (int i = 0; i < 12 && bot.isAlive; i++)
+        {
+            Me.transform.position = bot.transform.position - bot.transform.forward * 15f;
             ShootAt(bot.transform);
+        }
         return bot;
     }
 

@@ -34,6 +34,8 @@ namespace BehaviorDesigner.Runtime.Tasks.AI
             if (ai._agent.FindClosestEdge(out hit) && hit.distance < maxDistance)
             {
                     coverPos = hit.position;
+                    // Replaces any path left by an earlier movement task.
+                    ai.MovementStart(coverPos);
             }
             
         }
