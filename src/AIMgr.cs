@@ -24,14 +24,10 @@ public class AIMgr : Photon.MonoBehaviour {
         inst = this;
     }
 
-    void Start()
+    void OnEnable()
     {
         UIIngameMenu.inst._masterClientButtons._AddbotButton.onClick.AddListener(CreateRandomAiForLesserSide);
         UIIngameMenu.inst._masterClientButtons._RemoveBotButton.onClick.AddListener(RemoveRandomAiForGreaterSide);
-    }
-
-    void OnEnable()
-    {
         GameMaster.inst.eventManager.AddListener<Events.Game.CharKilledEvent>(OnCharKilled);
         GameMaster.inst.eventManager.AddListener<Events.Game.GameStatusChanged>(OnGamestatusChanged);
     }
@@ -95,8 +91,12 @@ public class AIMgr : Photon.MonoBehaviour {
             newSide = FPS.Side.Axis;
         }
 
+        int aiCount = _aiList.Count;
         CreateAI(newSide, newClass);
-        UIManager.inst._infoBox.SpwanMessage("AI created " + newSide.ToString());
+        if (_aiList.Count > aiCount)
+        {
+            UIManager.inst._infoBox.SpwanMessage("AI created " + newSide.ToString());
+        }
     }
     public void RemoveRandomAiForGreaterSide()
     {
@@ -138,19 +138,23 @@ public class AIMgr : Photon.MonoBehaviour {
         ai.SetClassNET(Class);
         ai.SetNameNET(GetUnusedRandomName());
 
-        // Position Ai          
+        _aiList.Add(ai);
+        // Position Ai; while its side holds no area the bot waits for the next round start.
         Transform _spwanTr = FindSpwanTr(ai);
         // The short delay lets the side, class and name RPCs arrive before the bot spawns.
-        StartCoroutine(SpwanAINET(ai, _spwanTr.position, _spwanTr.rotation, 0.5f));
-        _aiList.Add(ai);
+        if (_spwanTr)
+        {
+            StartCoroutine(SpwanAINET(ai, _spwanTr.position, _spwanTr.rotation, 0.5f));
+        }
     }
 
     public IEnumerator SpwanAINET(AI.AIController ai, Vector3 pos, Quaternion rot, float delay)
     {
         yield return new WaitForSeconds(delay);
 
-        // Checked again after the wait because the master may have changed meanwhile.
-        if (PhotonNetwork.isMasterClient)
+        // Checked again after the wait because the master may have changed or the bot been
+        // removed meanwhile.
+        if (PhotonNetwork.isMasterClient && ai)
         {
             ai.transform.position = pos;
             ai.transform.rotation = rot;
@@ -185,7 +189,7 @@ public class AIMgr : Photon.MonoBehaviour {
 
     /// <summary>
     /// Spawns at a random area held by the bot's side; returns null when there is no such area or
-    /// game mode, so callers must have one.
+    /// game mode, and the bot is then not spawned.
     /// </summary>
     Transform FindSpwanTr(AI.AIController forAi)
     {
@@ -211,7 +215,10 @@ public class AIMgr : Photon.MonoBehaviour {
         if(_ai)
         {
             Transform _spwanTr = FindSpwanTr(_ai);      
-            StartCoroutine(SpwanAINET(_ai, _spwanTr.position, _spwanTr.rotation, GamemodeManager.CurrentGamemode._respwanTime));
+            if (_spwanTr)
+            {
+                StartCoroutine(SpwanAINET(_ai, _spwanTr.position, _spwanTr.rotation, GamemodeManager.CurrentGamemode._respwanTime));
+            }
         }
     }
 
@@ -223,7 +230,10 @@ public class AIMgr : Photon.MonoBehaviour {
             {
                 Transform _spwanTr = FindSpwanTr(ai);
                 // Random delays from 0.2 to 3 seconds spread the bots' spawns at round start.
-                StartCoroutine(SpwanAINET(ai, _spwanTr.position, _spwanTr.rotation,Random.Range(0.2f,3f)));
+                if (_spwanTr)
+                {
+                    StartCoroutine(SpwanAINET(ai, _spwanTr.position, _spwanTr.rotation,Random.Range(0.2f,3f)));
+                }
             }
         }
     }

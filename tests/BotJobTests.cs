@@ -129,6 +129,24 @@ public class BotJobTests : GameTest
         TakesCoverWhenHit(bot);
     }
 
+    // Axis, the bot's side, holds no area: its death and a new bot for it are still handled.
+    [Fact]
+    public void ABotOfASideWithoutAreasIsListedAndItsDeathHandled()
+    {
+        AIController bot = EnterWithBot();
+        Run("wait 1");
+        foreach (string area in new[] { "AxisBase", "AreaA", "AreaB" })
+            Run("call GamemodeManager/Objective/" + area + " CaptureArea.ChangeOwner Allies");
+        bot.GetComponent<CharVitality>().AdjCurHealthNET(-100f, Vector3.back);
+        Assert.False(bot.isAlive);
+        Assert.Equal(1, bot.stats.deathCount);
+
+        Run("key Tab", "frames 1", "click UI/InGameMenu/Master/AddBot", "frames 2");
+        Assert.Equal(2, AIMgr.inst._aiList.Count);
+        Run("click UI/InGameMenu/Master/RemoveBot", "frames 2", "click UI/InGameMenu/Master/RemoveBot", "frames 2");
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<AIController>());
+    }
+
     [Fact]
     public void ABotAtNoHealthDropsARagdollStopsAndRespawnsAtItsBase()
     {
