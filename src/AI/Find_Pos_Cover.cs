@@ -17,8 +17,8 @@ namespace AI
         public override IEnumerator Behave()
         {
             NavMeshHit hit;
-            // FindClosestEdge gives the nearest navmesh border, used here as cover. When the call
-            // returns false the node never leaves.
+            // FindClosestEdge gives the nearest navmesh border, used here as cover; with none the
+            // node fails.
             if (ai._agent.FindClosestEdge(out hit))
             {
                 // The edge has to be nearer than maxDistance, 10 units by default.
@@ -31,6 +31,10 @@ namespace AI
                 {
                     PerformLeaveNode(BehaviorTree.BH_ReturnCode.Failure);
                 }
+            }
+            else
+            {
+                PerformLeaveNode(BehaviorTree.BH_ReturnCode.Failure);
             }
 
             yield return null;

@@ -25,12 +25,12 @@ namespace AI
             // Find_Pos node.
             targetPos = ai.Brain.posDict[movePos];
 
-            // When the move cannot start the node leaves with Failure, but the coroutine keeps
-            // going into the loop below.
+            // When the move cannot start the node leaves with Failure and ends here.
             if (!ai.MovementStart(targetPos))
             {
                 PerformLeaveNode(BehaviorTree.BH_ReturnCode.Failure);
                 Debug.Log("CANT REACH TARGET");
+                yield break;
             }
             yield return null;
 

@@ -22,9 +22,16 @@ namespace AI.BehaviorTree
 		public void Addlistener ()
 		{
 			foreach (AIController member in leader._group._memberList) {
-				// Listeners are added on every enter and never removed here, so re-entering adds
-				// duplicates and each event is counted more than once.
+				// Removed again in OnLeave, so no event reaches the node once it has left.
 				member._eventMgr.AddListener<OrderUpdateEvent> (OnAiOrderCompleted);
+			}
+		}
+
+		public override void OnLeave ()
+		{
+			base.OnLeave ();
+			foreach (AIController member in leader._group._memberList) {
+				member._eventMgr.RemoveListener<OrderUpdateEvent> (OnAiOrderCompleted);
 			}
 		}
 	

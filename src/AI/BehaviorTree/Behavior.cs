@@ -20,7 +20,7 @@ namespace AI.BehaviorTree
             //initialise values
             myTransform = transform;
             //get parent
-            if (myTransform.parent != myTransform)
+            if (myTransform.parent != null)
             {
                 parentNode = myTransform.parent.GetComponent<Behavior>();
             }

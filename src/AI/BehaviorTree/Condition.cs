@@ -13,8 +13,7 @@ namespace AI.BehaviorTree
         }
 
         /// <summary>
-        /// Waits until something else changes ReturnCode from Running and then reports Success
-        /// whatever that value was.
+        /// Waits until something else changes ReturnCode from Running and then reports that value.
         /// </summary>
         public override IEnumerator Behave()
         {
@@ -22,7 +21,6 @@ namespace AI.BehaviorTree
             {
                 yield return null;
             }
-            ReturnCode = BH_ReturnCode.Success;
             UpdateNode();
 
         }

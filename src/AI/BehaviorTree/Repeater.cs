@@ -21,14 +21,14 @@ namespace AI.BehaviorTree
             }
             else
             {
-                // Because of the <= check, runsToPerform 0 allows one extra run before it reports
-                // Success.
-                if (runCount <= runsToPerform)
+                // runCount counts the finished runs of the child; after runsToPerform of them it
+                // reports Success.
+                runCount++;
+                if (runCount < runsToPerform)
                 {
-                    runCount++;
                     SetBehavior(true);
                 }
-                else if (runCount > runsToPerform)
+                else if (runCount >= runsToPerform)
                 {                    
                     PerformLeaveNode(BH_ReturnCode.Success);
                 }

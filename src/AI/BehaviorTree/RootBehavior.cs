@@ -4,7 +4,7 @@ namespace AI.BehaviorTree
 {
 	/// <summary>
 	/// Top of the tree: runs its children one after another and starts again at the first once the
-	/// last is reached.
+	/// last has finished or a child fails.
 	/// </summary>
 	public class RootBehavior : Node
 	{
@@ -39,22 +39,24 @@ namespace AI.BehaviorTree
 			
 				int i_next = i + 1;
 			
-				// Reaching the last index restarts the sequence, so the last child's own return
-				// code is never examined.
-				if (i_next >= ChildNodes.Length) {
+				// Only the child that has finished is handled; running and switched-off children are
+				// passed over.
+				if (ChildNodes [i].ReturnCode == BH_ReturnCode.Inactive || ChildNodes [i].ReturnCode == BH_ReturnCode.Running) {
+					continue;
+				}
+			
+				// The last child's report, or a failure, restarts the sequence at the first child.
+				if (i_next >= ChildNodes.Length || ChildNodes [i].ReturnCode == BH_ReturnCode.Failure) {
+					ChildNodes [i].SetBehavior (false);
 					ChildNodes [0].SetBehavior (true);
 					Debug.Log ("RESTART");
 					return;
 				}
 			
-				// Running children are switched off; with Success the next child is started.
-				// Failure leaves the child as it is.
-				if (ChildNodes [i].ReturnCode == BH_ReturnCode.Running) {			
-					ChildNodes [i].SetBehavior (false);
-				} else if (ChildNodes [i].ReturnCode == BH_ReturnCode.Success) {
-					ChildNodes [i].SetBehavior (false);
-					ChildNodes [i_next].SetBehavior (true);
-				}
+				// With Success the next child is started.
+				ChildNodes [i].SetBehavior (false);
+				ChildNodes [i_next].SetBehavior (true);
+				return;
 			}
 		}
 		
