@@ -21,8 +21,11 @@ public class FireArmAI : FireArmBase, ISceneItem
     protected override void OnEnable()
     {
         base.OnEnable();
-
-
+        // A reload cut off by OnDisable starts again, so the magazine is refilled.
+        if (_actMagAmmo == 0)
+        {
+            SetReload();
+        }
     }
 
     protected override void OnDisable()

@@ -748,7 +748,7 @@ namespace AI
                             yield return null;
                         }
 
-                        if (!t._char.isAlive)
+                        if (t != null && t._char != null && !t._char.isAlive)
                         {
                             // Dead targets are removed in place; the loop walks backwards so the
                             // next index stays valid.

@@ -78,7 +78,7 @@ namespace AI
 
         private void RemoveTargetFromListToFarAway()
         {
-            for (int i = 0; i < ai._targetPotList.Count; i++)
+            for (int i = ai._targetPotList.Count - 1; i >= 0; i--)
             {
                 TargetData leaveTarget = ai._targetPotList[i];
                 if (Helper.InRangeCheck(ai.transform.position, leaveTarget.transform.position, radius) == false)

@@ -38,7 +38,7 @@ namespace BehaviorDesigner.Runtime
 
 		public override string ToString() { return mValue == null ? "null" : mValue.name; }
 
-		public static implicit operator SharedCaptureArea(float value) { SharedCaptureArea sharedFloat = new SharedCaptureArea(); sharedFloat.SetValue(value); return sharedFloat; }
+		public static implicit operator SharedCaptureArea(CaptureArea value) { SharedCaptureArea sharedVariable = new SharedCaptureArea(); sharedVariable.SetValue(value); return sharedVariable; }
     }
 }
 #endregion
