@@ -5,12 +5,12 @@ namespace BehaviorDesigner.Runtime.Tasks.AI
 {
     public abstract class AIConditional : Conditional
     {
-        protected  AIController fj;
+        protected  AIController ai;
 
         public override void OnAwake()
         {
             base.OnAwake();
-            fj = gameObject.GetComponent<AIController>();
+            ai = gameObject.GetComponent<AIController>();
         }
     }
 }

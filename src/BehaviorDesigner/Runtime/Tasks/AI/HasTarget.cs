@@ -12,7 +12,7 @@ namespace BehaviorDesigner.Runtime.Tasks.AI
 
         public override TaskStatus OnUpdate()
         {
-            if (fj._targetAct != null && fj._targetAct.transform != null)
+            if (ai._targetAct != null && ai._targetAct.transform != null)
             {
                 return TaskStatus.Success;
             }

@@ -15,7 +15,7 @@ namespace BehaviorDesigner.Runtime.Tasks.AI
         public override void OnAwake()
         {
             base.OnAwake();
-            // Hides the base fj field with its own lookup of the same component.
+            // Hides the base ai field with its own lookup of the same component.
             ai = gameObject.GetComponent<global::AI.AIController>();
         }
 
