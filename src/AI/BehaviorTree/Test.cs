@@ -4,11 +4,11 @@ using System.Collections;
 namespace AI.BehaviorTree
 {
     /// <summary>
-    /// Waits `time` seconds, then reports with the configured code b.
+    /// Waits `time` seconds, then reports with the configured code shouldReturn.
     /// </summary>
     public class Test : Leaf
     {
-        public BH_ReturnCode b = BH_ReturnCode.Success;
+        public BH_ReturnCode shouldReturn = BH_ReturnCode.Success;
         public float time = 2f;
 
         public override IEnumerator Behave()
@@ -19,7 +19,7 @@ namespace AI.BehaviorTree
                 t += Time.deltaTime;
                 yield return null;
             }
-            ReturnCode = b;
+            ReturnCode = shouldReturn;
             UpdateNode();
         }
     }
