@@ -63,7 +63,7 @@ namespace AI
         /// </summary>
         public bool IsMaxMissCountReached()
         {
-            return missedCount > maxMissedCount ? true : false;
+            return missedCount > maxMissedCount;
         }
     }
 
