@@ -664,27 +664,27 @@ namespace AI
         protected virtual void ChooseTarget()
         {
             // Only targets marked as in sight are candidates; with none, the current target stays.
-            List<Transform> lis = new List<Transform>();
+            List<Transform> targetsInSight = new List<Transform>();
 
             foreach (var targData in _targetPotList)
             {
                 if (targData.isInSight)
                 {
-                    lis.Add(targData.transform);
+                    targetsInSight.Add(targData.transform);
                 }
                 
             }
 
-            if (lis.Count <= 0)
+            if (targetsInSight.Count <= 0)
             {
                 return;
             }
 
-            Transform trans = Helper.FindNearestTransform(lis, transform);
+            Transform nearestTarget = Helper.FindNearestTransform(targetsInSight, transform);
 
-            if (trans != null)
+            if (nearestTarget != null)
             {
-                SetTarget(GetTargetData(trans));
+                SetTarget(GetTargetData(nearestTarget));
             }
             else
             {
