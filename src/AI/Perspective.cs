@@ -153,7 +153,7 @@ namespace AI
 		{
 			// Holds the previous state, so the event below is raised only on a change from unseen
 			// to seen.
-			bool didChanged = tdata.isInSight;
+			bool wasInSight = tdata.isInSight;
 			
 			tdata.isInSight = true;
 			tdata.missedCount = 0;
@@ -170,7 +170,7 @@ namespace AI
 			
 			tdata.lastContactPoint = hit.point;
 			
-			if (tdata.isInSight != didChanged) {
+			if (tdata.isInSight != wasInSight) {
 				_eventVisualChanged.sighted = true;
 				ai._eventMgr.Raise (_eventVisualChanged); //won't be raised if value is the same
 			}
