@@ -46,9 +46,7 @@ namespace AI.BehaviorTree
         /// </summary>
         public Vector3 FindPosToFire()
         { 
-            Vector3 targ = ai._targetAct.transform.position;
-
-            return targ;
+            return ai._targetAct.transform.position;
         }
     }
 }
