@@ -78,11 +78,11 @@ public class AIMgr : Photon.MonoBehaviour {
         }
 
         FPS.Side newSide = FPS.Side.Axis;
-        int sideNr0 = CharacterManager.inst.GetCharsCount(FPS.Side.Axis);
-        int sideNr1 = CharacterManager.inst.GetCharsCount(FPS.Side.Allies);
+        int axisCount = CharacterManager.inst.GetCharsCount(FPS.Side.Axis);
+        int alliesCount = CharacterManager.inst.GetCharsCount(FPS.Side.Allies);
 
         // Ties go to Axis, so with 3 Axis and 3 Allies the bot joins Axis.
-        if (sideNr0 > sideNr1)
+        if (axisCount > alliesCount)
         {
             newSide = FPS.Side.Allies;
         }
