@@ -104,7 +104,7 @@ namespace AI
         /// </summary>
         CaptureArea FindNeareastCaptureArea(CaptureArea[] captureAreas, Transform from)
         {
-            float dis = Mathf.Infinity;
+            float closestDist = Mathf.Infinity;
             CaptureArea closest = null;
             foreach (var item in captureAreas)
             {
@@ -113,9 +113,9 @@ namespace AI
                     continue;
                 }
                 float dist = (item.myTransform.position - from.position).sqrMagnitude;
-                if (dist <= dis)
+                if (dist <= closestDist)
                 {
-                    dis = dist;
+                    closestDist = dist;
                     closest = item;
                 }              
 
