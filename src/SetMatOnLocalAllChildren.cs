@@ -23,8 +23,7 @@ public class SetMatOnLocalAllChildren : Photon.MonoBehaviour
                 render.material = matToSet;
                 // After the single material is assigned, the slot count is read again, so every
                 // slot of a multi-material renderer gets replaced.
-                int k = render.materials.Length;
-                newMats = new Material[k];
+                newMats = new Material[render.materials.Length];
                 for(int i = 0; i < newMats.Length; i++)
                 {
                     newMats[i] = matToSet;
@@ -40,8 +39,7 @@ public class SetMatOnLocalAllChildren : Photon.MonoBehaviour
             {
                 rend.material = matToSet;
 
-                int k = rend.materials.Length;
-                newMats = new Material[k];
+                newMats = new Material[rend.materials.Length];
                 for(int i = 0; i < newMats.Length; i++)
                 {
                     newMats[i] = matToSet;
