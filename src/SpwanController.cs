@@ -68,11 +68,7 @@ public class SpwanController : Photon.MonoBehaviour {
 	/// </summary>
 	public GameObject InstantiatePhoton(string name,Vector3 pos,Quaternion rot,int group,object[] data)
 	{
-		GameObject ret = null;
-		
-		ret = PhotonNetwork.Instantiate(name,pos,rot,group,data);
-		
-		return ret;
+		return PhotonNetwork.Instantiate(name,pos,rot,group,data);
 	}
 	
 
