@@ -195,15 +195,15 @@ public class Helper : MonoBehaviour
     /// </summary>
     public static Vector3 GetLocalTargetPos(Transform myTr, Transform target)
     {
-        Transform t = myTr.parent;
-        Vector3 v = myTr.position;
+        Transform oldParent = myTr.parent;
+        Vector3 oldPosition = myTr.position;
 
         myTr.parent = target.parent;
         myTr.localPosition = Vector3.zero;
-        myTr.parent = t;
+        myTr.parent = oldParent;
         Vector3 local = myTr.localPosition;
 
-        myTr.position = v;
+        myTr.position = oldPosition;
         return local;
     }
 }
