@@ -99,8 +99,8 @@ public class GamemodeObj : GamemodeBase {
 		// stored value, the delta itself is written.
 		if(PhotonNetwork.room.customProperties.ContainsKey(propertyName))
 		{
-			int lastValue = (int) PhotonNetwork.room.customProperties[propertyName] + delta;
-			roomProperties[propertyName] = lastValue;
+			int newValue = (int) PhotonNetwork.room.customProperties[propertyName] + delta;
+			roomProperties[propertyName] = newValue;
 		}
 		
 		
