@@ -101,11 +101,11 @@ public class CaptureArea : Photon.MonoBehaviour
     {
         _spwanPoints = GetComponentsInChildren<SpwanPoint>();
         // Lifts each spawn position 0.05 units above its marker.
-        Vector3 v = new Vector3(0f, 0.05f);
+        Vector3 offset = new Vector3(0f, 0.05f);
         _spwanPointsVecs = new Vector3[_spwanPoints.Length];
         for(int i = 0; i < _spwanPoints.Length; i++)
         {  
-            _spwanPointsVecs[i] = _spwanPoints[i].transform.position + v;
+            _spwanPointsVecs[i] = _spwanPoints[i].transform.position + offset;
         }
     }
     
