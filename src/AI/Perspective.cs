@@ -222,12 +222,12 @@ namespace AI
 				
 				//Approximate perspective visualization
 				Vector3 leftRayPoint = frontRayPoint;
-				// 0.0174532925 turns degrees into radians; the side lines mark the view half-angle
+				// Mathf.Deg2Rad turns degrees into radians; the side lines mark the view half-angle
 				// at ViewDistance.
-				leftRayPoint += (rootTr.TransformDirection (-Vector3.right) * ViewDistance * Mathf.Tan (FieldOfView * 0.0174532925f));
+				leftRayPoint += (rootTr.TransformDirection (-Vector3.right) * ViewDistance * Mathf.Tan (FieldOfView * Mathf.Deg2Rad));
 				
 				Vector3 rightRayPoint = frontRayPoint;
-				rightRayPoint += (rootTr.TransformDirection (Vector3.right) * ViewDistance * Mathf.Tan (FieldOfView * 0.0174532925f));
+				rightRayPoint += (rootTr.TransformDirection (Vector3.right) * ViewDistance * Mathf.Tan (FieldOfView * Mathf.Deg2Rad));
 				
 				Debug.DrawLine (myTransform.position, frontRayPoint, Color.green);
 				Debug.DrawLine (myTransform.position, leftRayPoint, Color.green);

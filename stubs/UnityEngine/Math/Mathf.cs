@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         public const float Infinity = float.PositiveInfinity;
         internal const float PI = (float)Math.PI;
-        internal const float Deg2Rad = PI / 180f;
+        public const float Deg2Rad = PI / 180f;
         internal const float Rad2Deg = 180f / PI;
         internal static readonly float Epsilon = float.Epsilon;
 
