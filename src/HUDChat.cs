@@ -130,7 +130,7 @@ public class HUDChat : UnityEngine.MonoBehaviour {
     }
 
     void AddChatMsg(){
-        GameObject _newMsg = Instantiate(_ChatMsgPrefab) as GameObject;
+        GameObject _newMsg = Instantiate(_ChatMsgPrefab);
         _newMsg.transform.SetParent(_chatMsgParent);
         // Resets the scale to one after reparenting, which would otherwise keep a scale taken from
         // the canvas.

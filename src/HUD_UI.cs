@@ -310,7 +310,7 @@ public class HUD_UI : UISubManager
 		public Dictionary<Character,OverlayTxt> _overlayDict = new Dictionary<Character, OverlayTxt>();
 		
 		public void AddNewOverlay(Character c){
-			GameObject _newOverlay = Instantiate(HudOverlayTextPrefab) as GameObject;
+			GameObject _newOverlay = Instantiate(HudOverlayTextPrefab);
 			_newOverlay.transform.SetParent(_overlaysParent);
 			_newOverlay.GetComponent<RectTransform>().localScale = Vector3.one;
 			OverlayTxt newOverlayTxt = new OverlayTxt(_newOverlay.GetComponent<RectTransform>());

@@ -28,7 +28,7 @@ public class UIKillfeed : UISubManager {
 
 	
 	public void SpwanKillMessage(string killer, string victim, int killderSide, int victimSide){
-		GameObject kmsg = Instantiate(uiKillfeedMessagePrefab) as GameObject;
+		GameObject kmsg = Instantiate(uiKillfeedMessagePrefab);
 		kmsg.transform.SetParent(this.transform);
 
 		UIKillfeedMessage kh = kmsg.GetComponent<UIKillfeedMessage>();

@@ -24,7 +24,7 @@ public class UIOptionsKey : MonoBehaviour {
         float yPos = 0;
         foreach (var keyNnumber in System.Enum.GetValues(typeof(InputCustom.KeyAction)))
         {
-            GameObject go =  GameObject.Instantiate(_keySettingPrefab) as GameObject;
+            GameObject go =  GameObject.Instantiate(_keySettingPrefab);
             go.transform.SetParent(_KeySettingParent);
 
             UIKeySetting ketSetting = go.GetComponent<UIKeySetting>();

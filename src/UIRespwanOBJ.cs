@@ -85,7 +85,7 @@ public class UIRespwanOBJ : UIGamemodeSpecific
         captureAreasOwned = gamemodeObj.GetCaptureAreasFromSide(player._mySide, false).ToArray();
         for (int i = 0; i < captureAreasOwned.Length; i++)
         {
-            GameObject newButton = Instantiate(RespwanButtonPref) as GameObject;
+            GameObject newButton = Instantiate(RespwanButtonPref);
 
             newButton.transform.SetParent(parentRespwanButtons, false);
             actButtons.Add(newButton);

@@ -144,7 +144,7 @@ public class UIScoreBoard : UISubManager {
         foreach (Character character in charsInScene)
         {
           
-            GameObject go = Instantiate(scoreEntryPrefab) as GameObject;
+            GameObject go = Instantiate(scoreEntryPrefab);
             RectTransform rt = go.GetComponent<RectTransform>();
 
             if (character._mySide == FPS.Side.Axis)

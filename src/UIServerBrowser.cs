@@ -114,7 +114,7 @@ public class UIServerBrowser : UISubManager {
 
     private void CreateServerInfo(string serverName, string mapName, string playerCount)
     {
-        GameObject info = (GameObject)GameObject.Instantiate(ServerInfoPrefab);
+        GameObject info = GameObject.Instantiate(ServerInfoPrefab);
         // Setting parent directly keeps world position rather than local layout, so scale is reset
         // to 1 below and position is set in ReOrderServerInfos.
         info.transform.parent = serverInfoParent.transform;
