@@ -55,7 +55,7 @@ public class UISquadsOverview : UISubManager {
 
     private void DrawSquadOverview()
     {
-        if (SquadManager.inst == null || player == false)
+        if (SquadManager.inst == null || !player)
             return;
 
         // Squads are only activated here, never hidden, so squads from an earlier draw stay
@@ -94,8 +94,7 @@ public class UISquadsOverview : UISubManager {
             // matches.
             if(ui._idX == id.x)
             {
-                var butt = ui.GetSquadButton(id);
-                return butt;
+                return ui.GetSquadButton(id);
             }
         }
         return null;
