@@ -32,13 +32,13 @@ public class UIRespwanTDM : UIGamemodeSpecific
     void Update()
     {
 
-        float t = SpwanController.inst.TimeToRespwan;
+        float timeLeft = SpwanController.inst.TimeToRespwan;
         // Only positive times are shown.
-        if (t > 0)
+        if (timeLeft > 0)
             respwanTime.text = SpwanController.inst.TimeToRespwan.ToString("0.00");
         // The button appears only when the time is exactly 0. A timer that stops below zero would
         // never show it.
-        if(t == 0 && !respwanButton.gameObject.activeInHierarchy)
+        if(timeLeft == 0 && !respwanButton.gameObject.activeInHierarchy)
         {
             respwanTime.text = 0.ToString("0.00");
             respwanButton.gameObject.SetActive(true);

@@ -30,8 +30,8 @@ public class UIRespwanTimer : MonoBehaviour
 
     void UpdateText()
     {
-        float n = SpwanController.inst.TimeToRespwan;
-        if (n > 0)
+        float timeLeft = SpwanController.inst.TimeToRespwan;
+        if (timeLeft > 0)
             timeLeftText.text = SpwanController.inst.TimeToRespwan.ToString("00.00");
         else
             timeLeftText.text = _rdyToSpwanTxt;
