@@ -99,14 +99,14 @@ public class UIRespwanOBJ : UIGamemodeSpecific
 
 
 
-            RectTransform b = newButton.GetComponent<RectTransform>();
+            RectTransform buttonRect = newButton.GetComponent<RectTransform>();
             // Buttons stack downward by their own height. Every button after the first moves 5
             // more, so only the first gap gets the extra space.
-            float locPos = i * -b.rect.height;
+            float locPos = i * -buttonRect.rect.height;
             if (i > 0)
                 locPos -= 5f;
 
-            b.anchoredPosition = new Vector2(0f, locPos);
+            buttonRect.anchoredPosition = new Vector2(0f, locPos);
 
 
         }
