@@ -31,13 +31,13 @@ public class UIKillfeed : UISubManager {
 		GameObject kmsg = Instantiate(uiKillfeedMessagePrefab);
 		kmsg.transform.SetParent(this.transform);
 
-		UIKillfeedMessage kh = kmsg.GetComponent<UIKillfeedMessage>();
+		UIKillfeedMessage feedMessage = kmsg.GetComponent<UIKillfeedMessage>();
         // Colours each name as friendly or enemy, seen from the local player's side.
         var killerCol = FPS.HelperFPS.GetFriendlyOrEnemyColor(player._mySide,(FPS.Side)killderSide);
         var victimCol = FPS.HelperFPS.GetFriendlyOrEnemyColor(player._mySide,(FPS.Side)victimSide);
-        kh.SetMessage(killer,"killed",victim,killerCol,victimCol);
+        feedMessage.SetMessage(killer,"killed",victim,killerCol,victimCol);
 
-        RectTransform rect = kh.GetComponent<RectTransform>();
+        RectTransform rect = feedMessage.GetComponent<RectTransform>();
         rect.anchoredPosition = new Vector2(0,0);
         // A width of zero with stretched anchors makes the entry fill the feed width.
         rect.sizeDelta = new Vector3(0 ,rect.sizeDelta.y);
@@ -45,7 +45,7 @@ public class UIKillfeed : UISubManager {
         // Moves the existing entries down before the new one is added, so the new entry stays at
         // the top.
         UpdateMessageBoard();
-        feedMessages.Add(kh);
+        feedMessages.Add(feedMessage);
 	}
 
     private void UpdateMessageBoard(){
