@@ -11,7 +11,7 @@ public class UIKillfeedMessage : MonoBehaviour {
     public Text killed;
 	CanvasGroup _canvasGroup;	
 	Job _fadeJob;
-    float tempT;
+    float elapsedTime;
     public float _fadeSpeed = 2f;
     public float _fadDelay = 3f;
     float currentAlpha = 1;
@@ -21,7 +21,7 @@ public class UIKillfeedMessage : MonoBehaviour {
 	}
 
     void Start(){
-        tempT = 0;
+        elapsedTime = 0;
         currentAlpha = 1;
     }
 
@@ -38,13 +38,13 @@ public class UIKillfeedMessage : MonoBehaviour {
     }
 	
 	void Update(){
-        if(tempT > _fadDelay){
+        if(elapsedTime > _fadDelay){
             // Exponential fade: each frame removes _fadeSpeed * deltaTime of the remaining alpha,
             // so it nears zero without reaching it.
             _canvasGroup.alpha = Mathf.Lerp(_canvasGroup.alpha,0,_fadeSpeed * Time.deltaTime);
             currentAlpha = _canvasGroup.alpha;
         }
-        tempT += Time.deltaTime;
+        elapsedTime += Time.deltaTime;
 	}
 	
 	/// <summary>
