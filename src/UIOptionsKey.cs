@@ -45,19 +45,19 @@ public class UIOptionsKey : MonoBehaviour {
 	void Update () {
 
         // True when any row is waiting for a key.
-        bool string_matched = false;
+        bool anyListening = false;
 
         foreach (UIKeySetting item in _uisKeySettings)
         {
             if(item.isListeningforKey) {
-                string_matched = true;
+                anyListening = true;
                 break;
             }
         }
 
         // While one row listens, every other row is locked so only one binding can change at a
         // time.
-        if (string_matched)
+        if (anyListening)
         {
             foreach (UIKeySetting item in _uisKeySettings)
             {
