@@ -136,8 +136,8 @@ public class HUD_UI : UISubManager
 	/// </summary>
 	/// <param name="msg">Message.</param>
 	public void SpwanQuickInfo(string msg){
-		GameObject obj = quickInfoPrefab.Spawn();
-		obj.transform.parent = this.transform;
+		GameObject quickInfo = quickInfoPrefab.Spawn();
+		quickInfo.transform.parent = this.transform;
 	}
 
 	/// <summary>
