@@ -138,8 +138,8 @@ public class UIScoreBoard : UISubManager {
             return;
         }
         // Separate row counters per team, so each column stacks from its own top.
-        int axisPadding = 0;
-        int allPadding = 0;
+        int axisRowCount = 0;
+        int alliesRowCount = 0;
         charsInScene = CharacterManager.charsInGame;
         foreach (Character character in charsInScene)
         {
@@ -152,14 +152,14 @@ public class UIScoreBoard : UISubManager {
                 go.transform.parent = axis;
                 // Row n sits n row heights below yStartPos minus yPadding, e.g. with 160, 5 and 30
                 // high rows the second row is at y = 125.
-                rt.anchoredPosition = new Vector2(0, (yStartPos + (axisPadding * -rt.rect.height)) - yPadding);
-                axisPadding++;
+                rt.anchoredPosition = new Vector2(0, (yStartPos + (axisRowCount * -rt.rect.height)) - yPadding);
+                axisRowCount++;
             }
             else if (character._mySide == FPS.Side.Allies)
             {
                 go.transform.parent = allies;
-                rt.anchoredPosition = new Vector2(0, (yStartPos + (allPadding * -rt.rect.height)) - yPadding);
-                allPadding++;
+                rt.anchoredPosition = new Vector2(0, (yStartPos + (alliesRowCount * -rt.rect.height)) - yPadding);
+                alliesRowCount++;
             }
 
             // Characters on neither side still get a row, with no parent set.
