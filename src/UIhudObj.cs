@@ -207,14 +207,14 @@ public class UIhudObj : UIGamemodeSpecific
             s.rectTr.anchoredPosition = canvasPos;
 
 
-            Color temp = s.image.color;
+            Color symbolColor = s.image.color;
             // Markers fade to 0.3 alpha while aiming so they do not block the sights.
             if (player.isAiming)
-                temp.a = 0.3f;
+                symbolColor.a = 0.3f;
             else
-                temp.a = 0.8f;
+                symbolColor.a = 0.8f;
 
-            s.image.color = temp;
+            s.image.color = symbolColor;
         }
     }
 
