@@ -42,7 +42,7 @@ public class UIPersonalInfoMsg : MonoBehaviour {
 	 void Start()
     {
         if(_fadeSettings._fadeOut) {
-            Job fadeJob = Job.make(startFading(gameObject));
+            Job.make(startFading(gameObject));
         }
     }
 
