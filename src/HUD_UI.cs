@@ -264,17 +264,17 @@ public class HUD_UI : UISubManager
     /// Updates the 3d hud position.
     /// </summary>
 	void Update3DHudPos(){
-        foreach (var ka in _teamMember3dHud._overlayDict)
+        foreach (var entry in _teamMember3dHud._overlayDict)
         {
-            if(ka.Key == null || ka.Key.gameObject == null){
+            if(entry.Key == null || entry.Key.gameObject == null){
                 continue;
             }
 
-            if(ka.Key.isAlive && ka.Key._mySide == NetworkManager.inst.myPlayer._mySide){
-                ka.Value._root.gameObject.SetActive(true);
+            if(entry.Key.isAlive && entry.Key._mySide == NetworkManager.inst.myPlayer._mySide){
+                entry.Value._root.gameObject.SetActive(true);
                 // Puts the anchor 1.85 units above the character's position, roughly over the
                 // head.
-                var worldPos = ka.Key.transform.position + 1.85f * Vector3.up;
+                var worldPos = entry.Key.transform.position + 1.85f * Vector3.up;
                 var viewPos = player.mainCam.WorldToViewportPoint(worldPos);
                 // Viewport z is negative for points behind the camera; those would otherwise
                 // project mirrored onto the screen.
@@ -292,10 +292,10 @@ public class HUD_UI : UISubManager
 						anchorPos = new Vector2(viewPos.x * canvasRect.sizeDelta.x, viewPos.y * canvasRect.sizeDelta.y);
 					}
 				
-				ka.Value._root.anchoredPosition = anchorPos;
+				entry.Value._root.anchoredPosition = anchorPos;
 			}
             else{ /// set for not seeing 3dhudelement when char is dead
-                ka.Value._root.gameObject.SetActive(false);
+                entry.Value._root.gameObject.SetActive(false);
             }
         }
 	}
