@@ -9,7 +9,7 @@ public class FireArmBase : Weapon
     public int _shotSoundInde;
 
     protected bool _waitForFireRate;
-    private float rpmPerSec;
+    private float secondsPerShot;
     [SerializeField]
     private Stats baseStats = new Stats();
     [SerializeField]
@@ -79,7 +79,7 @@ public class FireArmBase : Weapon
         _isReloading = false;
         transform.root.GetComponent<Character>()._eventMgr.AddListener<Events.Char.FinishedReload>(OnFinishedReload);
 
-        rpmPerSec = 60 / GetActStats._rpm;
+        secondsPerShot = 60 / GetActStats._rpm;
     }
 
     protected override void OnDisable()
@@ -126,7 +126,7 @@ public class FireArmBase : Weapon
     protected IEnumerator WaitForFireRate()
     {
         _waitForFireRate = true;
-        yield return new WaitForSeconds(rpmPerSec);
+        yield return new WaitForSeconds(secondsPerShot);
         _waitForFireRate = false;
     }
 
