@@ -228,20 +228,20 @@ public class FireArmPlayer : FireArmBase
         Vector3 targetPos = _recoilSettings._recoilParent.localPosition + _recoilSettings.recoilOffset;
         Vector3 targetAngle = _recoilSettings.recoilAngleOffset;
 
-        float random = Random.Range(0.8f, 1.3f);
-        float random2 = Random.Range(1, 3);
-        if (random2 == 1)
+        float randomScale = Random.Range(0.8f, 1.3f);
+        float randomSign = Random.Range(1, 3);
+        if (randomSign == 1)
         {
-            random2 = -1;
+            randomSign = -1;
         }
         else
         {
-            random2 = 1;
+            randomSign = 1;
         }
 
-        targetAngle.x *= random;
-        targetAngle.y *= random * random2;
-        targetAngle.z *= random * random2;
+        targetAngle.x *= randomScale;
+        targetAngle.y *= randomScale * randomSign;
+        targetAngle.z *= randomScale * randomSign;
 
 
 
