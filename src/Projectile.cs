@@ -33,7 +33,7 @@ public class Projectile : MonoBehaviour
 
     #endregion
 
-    private float t2 = 0;
+    private float lifetimeSquaredStep = 0;
     private Transform tr;
 
     public FireArmBase weapon { get; set; }
@@ -92,11 +92,11 @@ public class Projectile : MonoBehaviour
 
         // Drop per frame is the frame's share of 0.5*g*t², with t as total lifetime, so by
         // t = 0.1 s y has fallen about 0.049 m. Forward travel at 800 m/s and 0.02 s per frame is 16 m.
-        t2 = lifetime * lifetime - (lifetime - Time.deltaTime) * (lifetime - Time.deltaTime);
+        lifetimeSquaredStep = lifetime * lifetime - (lifetime - Time.deltaTime) * (lifetime - Time.deltaTime);
 
         //snap to tr
         actpos += tr.forward * Vector3.Magnitude(velocity) * Time.deltaTime;
-        actpos.y += -1 * (gravity * 0.5f * t2);
+        actpos.y += -1 * (gravity * 0.5f * lifetimeSquaredStep);
 
         if (lifetime > 0.001)
         {
