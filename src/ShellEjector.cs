@@ -72,8 +72,8 @@ public class ShellEjector : MonoBehaviour {
 	/// </summary>
 	void UpdatOwnVelocity()
 	{
-		Vector3 velocity = transform.position - _oldPos;
-		_myVelocity = velocity / Time.deltaTime;
+		Vector3 displacement = transform.position - _oldPos;
+		_myVelocity = displacement / Time.deltaTime;
 		_oldPos = transform.position;
 	}
 
@@ -86,17 +86,17 @@ public class ShellEjector : MonoBehaviour {
 		// Pooled shells keep their old motion, so they start kinematic and at rest.
 		GameObject go = ObjectPoolExtensions.Spawn( _emptyshellPrefab, transform.position, Quaternion.identity );
 		go.transform.rotation = transform.rotation;
-		Rigidbody r = go.GetComponent<Rigidbody>();
-		r.isKinematic = true;
-		r.angularVelocity = Vector3.zero;
-		r.velocity = Vector3.zero;
+		Rigidbody rb = go.GetComponent<Rigidbody>();
+		rb.isKinematic = true;
+		rb.angularVelocity = Vector3.zero;
+		rb.velocity = Vector3.zero;
 		// Records the starting position, so the next call measures motion across the physics wait.
 		UpdatOwnVelocity();
 
 		// Waits one physics step before releasing the shell to physics.
 		yield return new WaitForFixedUpdate();
 		UpdatOwnVelocity();
-		r.isKinematic = false;
+		rb.isKinematic = false;
 		
 		// The ejector may have moved during the wait, so the shell is snapped back to it.
 		go.transform.position = transform.position;
@@ -108,9 +108,9 @@ public class ShellEjector : MonoBehaviour {
 		
 		// Adding the ejector's own velocity keeps shells moving with a moving carrier instead of
 		// trailing behind it.
-		r.AddForce( _myVelocity, ForceMode.Impulse );
-		r.AddForceAtPosition( forceDir * force, realtivForcePos, ForceMode.Impulse );
-		r.AddTorque( torqDir * torque, ForceMode.Impulse );
+		rb.AddForce( _myVelocity, ForceMode.Impulse );
+		rb.AddForceAtPosition( forceDir * force, realtivForcePos, ForceMode.Impulse );
+		rb.AddTorque( torqDir * torque, ForceMode.Impulse );
 	}
 
 
