@@ -89,11 +89,11 @@ public class LoadOut : UISubManager {
             loBtn_W.weapon = allowedWeaopons[i];
             loBtn_W.textComp.text = allowedWeaopons[i].name;
 
-            RectTransform width = buttonView.GetComponent<RectTransform>();
+            RectTransform buttonRect = buttonView.GetComponent<RectTransform>();
             // Buttons stack downward with a 5 unit gap, e.g. with 30 high buttons the third one (i
             // = 2) sits at y = -70.
-            float yPos = i * -(width.rect.height + 5f);
-            width.anchoredPosition = new Vector2(0, yPos);
+            float yPos = i * -(buttonRect.rect.height + 5f);
+            buttonRect.anchoredPosition = new Vector2(0, yPos);
 
             if (buttonDict.ContainsKey(slotType))
             {
@@ -107,7 +107,7 @@ public class LoadOut : UISubManager {
 
             // New buttons start hidden; DrawWeaponChoice decides which slot's list becomes
             // visible.
-            buttonView.gameObject.SetActive(false);
+            buttonView.SetActive(false);
         }
     }
 
@@ -226,7 +226,7 @@ public class LoadOut : UISubManager {
 
     void DrawWeaponChoice(SlotType slotType, bool set)
     {
-         if(buttonDict.ContainsKey(slotType) == false) {
+         if(!buttonDict.ContainsKey(slotType)) {
             return;
         }
         
