@@ -52,33 +52,33 @@ public class VFXController : Photon.MonoBehaviour
 
     private void Start()
     {
-        foreach (GameObject _obj in effects)
+        foreach (GameObject effect in effects)
         {
-            _obj.CreatePool();
+            effect.CreatePool();
         }
         InitImpactEffects();
     }
 
     private void InitImpactEffects()
     {
-        foreach (GameObject _o in _impactEffetcts)
+        foreach (GameObject impactEffect in _impactEffetcts)
         {
             // Keyed by the prefab's tag; two prefabs with the same tag make Dictionary.Add throw.
-            _impactEffectsDict.Add(_o.tag, _o);
+            _impactEffectsDict.Add(impactEffect.tag, impactEffect);
         }
         CreatePools();
     }
 
     private void CreatePools()
     {
-        foreach (KeyValuePair<string, GameObject> _obj in _impactEffectsDict)
+        foreach (KeyValuePair<string, GameObject> entry in _impactEffectsDict)
         {
-            _obj.Value.CreatePool();
+            entry.Value.CreatePool();
         }
         _bulletHoles._bulletHole1Prefab.CreatePool();
     }
 
-    private void OnLevelWasLoaded(int a)
+    private void OnLevelWasLoaded(int level)
     {
         // Pools are created again after each level load so impact effects and bullet holes can
         // spawn in the new scene.
@@ -133,14 +133,14 @@ public class VFXController : Photon.MonoBehaviour
             // Faces the effect along the surface normal of the hit.
             Quaternion rot = Quaternion.LookRotation(hitNormal);
             if (_impactEffectsDict[hitGoTag])
-                _impactEffectsDict[hitGoTag].gameObject.Spawn(pos, rot);
+                _impactEffectsDict[hitGoTag].Spawn(pos, rot);
 
             // Characters get only the impact effect, never a bullet hole.
             if (hitGoTag != "Character")
             {
-                GameObject _col = _bulletHoles._bulletHole1Prefab.Spawn(pos, rot);
+                GameObject bulletHole = _bulletHoles._bulletHole1Prefab.Spawn(pos, rot);
                 // Moves the hole 0.025 units along its own forward axis, which is the hit normal.
-                _col.transform.position = _col.transform.TransformPoint(new Vector3(0, 0, 0.025f));
+                bulletHole.transform.position = bulletHole.transform.TransformPoint(new Vector3(0, 0, 0.025f));
             }
         }
     }
