@@ -158,10 +158,10 @@ public class EquipmentManager : Photon.MonoBehaviour {
 			item.gameObject.SetActive(false);
 		}
 		if(set && id != null){
-			Weapon w = GetWeapon(id);
-			if(w){
-				w.gameObject.SetActive(set);
-				activeWeapon = w;
+			Weapon weapon = GetWeapon(id);
+			if(weapon){
+				weapon.gameObject.SetActive(set);
+				activeWeapon = weapon;
 			} else{
 				activeWeapon = null;
 			}
@@ -201,7 +201,7 @@ public class EquipmentManager : Photon.MonoBehaviour {
 		return null;
 	}
 	public List<Weapon> GetWeapons(Side allowedSide, Class allowedClass, SlotType allowedSlot){
-		List<Weapon> w = new List<Weapon>();
+		List<Weapon> weapons = new List<Weapon>();
 		foreach(var item in availableWeapon){
 			bool valid = true;
 			// A filter whose key is missing from its dictionary is skipped, so it matches every
@@ -216,10 +216,10 @@ public class EquipmentManager : Photon.MonoBehaviour {
 				valid = false;
 			}
 			if(valid){
-				w.Add(item);
+				weapons.Add(item);
 			}
 		}
-		return w;
+		return weapons;
 	}
 
 	/// <summary>
