@@ -39,10 +39,10 @@ public class SMBAimingAllowed : StateMachineBehaviour {
 	// A wait that an exit to another state has outlasted allows nothing.
 	private IEnumerator DelayedAimingAllowed (float waitTime) {
 
-		int at = disallowed;
+		int disallowedAtStart = disallowed;
 		yield return new WaitForSeconds(waitTime);
 
-		if (at == disallowed) {
+		if (disallowedAtStart == disallowed) {
 			SetAimingAllowed(true);
 		}
 	}
