@@ -411,8 +411,7 @@ public class Character : Photon.MonoBehaviour {
     /// </summary>
     public void ChangeModel()
     {
-        GameObject newChar = (GameObject)newModel;
-        Animator newAnimator = newChar.GetComponent<Animator>();
+        Animator newAnimator = newModel.GetComponent<Animator>();
 
         newAnimator.SetInteger("Forward", anim.GetInteger("Forward"));
         newAnimator.SetInteger("Weapon", anim.GetInteger("Weapon"));
