@@ -88,12 +88,12 @@ public class CharSceneEffectController : Photon.MonoBehaviour
 	private void PlaySceneWeaponFireEffectRPC ()
 	{
 
-		SceneWeapon activeActiveSceneWeapon = _char.equipMgr.activeSceneItem as SceneWeapon;
-		if (activeActiveSceneWeapon) {
+		SceneWeapon activeSceneWeapon = _char.equipMgr.activeSceneItem as SceneWeapon;
+		if (activeSceneWeapon) {
 
-			activeActiveSceneWeapon.PlayShotSound ();
+			activeSceneWeapon.PlayShotSound ();
 			if (NetworkManager.inst && NetworkManager.inst.myPlayer != _char) {
-				activeActiveSceneWeapon.Fire ();
+				activeSceneWeapon.Fire ();
 			}
 		}
 	}
