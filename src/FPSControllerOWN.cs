@@ -160,21 +160,21 @@ public class FPSControllerOWN : MonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
-		PlayerController joinedPlayer = transform.root.GetComponent<PlayerController>();
-		if(joinedPlayer)
+		PlayerController rootPlayer = transform.root.GetComponent<PlayerController>();
+		if(rootPlayer)
 		{
-			joinedPlayer._eventMgr.AddListener<AimingChangedEvent>(OnAimingChanged);
-			joinedPlayer._eventMgr.AddListener<CharStateChangedEvent>(OnCharStateChanged);
+			rootPlayer._eventMgr.AddListener<AimingChangedEvent>(OnAimingChanged);
+			rootPlayer._eventMgr.AddListener<CharStateChangedEvent>(OnCharStateChanged);
 			
 		}
 	}
 	void OnDisable()
 	{
-		PlayerController joinedPlayer = transform.root.GetComponent<PlayerController>();
-		if(joinedPlayer)
+		PlayerController rootPlayer = transform.root.GetComponent<PlayerController>();
+		if(rootPlayer)
 		{
-			joinedPlayer._eventMgr.RemoveListener<AimingChangedEvent>(OnAimingChanged);
-			joinedPlayer._eventMgr.RemoveListener<CharStateChangedEvent>(OnCharStateChanged);
+			rootPlayer._eventMgr.RemoveListener<AimingChangedEvent>(OnAimingChanged);
+			rootPlayer._eventMgr.RemoveListener<CharStateChangedEvent>(OnCharStateChanged);
 			
 		}
 	}
