@@ -254,18 +254,18 @@ namespace Player
             this.equipMgr.EquipEquChoiceToEquSlots();
             equipMgr.RefillEquipedWepons(6, 4);
 
-            Weapon tmpWeap = equipMgr.GetWeaponInSlot(SlotType.Main);
-            Weapon tmpWeap2 = equipMgr.GetWeaponInSlot(SlotType.Secondary);
+            Weapon mainWeapon = equipMgr.GetWeaponInSlot(SlotType.Main);
+            Weapon secondaryWeapon = equipMgr.GetWeaponInSlot(SlotType.Secondary);
 
             // The main slot weapon takes precedence. The secondary is drawn only when the main
             // slot is empty, and with neither, no weapon is set.
-            if (tmpWeap)
+            if (mainWeapon)
             {
-                SetWeapon(tmpWeap.generalData.id, true);
+                SetWeapon(mainWeapon.generalData.id, true);
             }
-            else if (tmpWeap2)
+            else if (secondaryWeapon)
             {
-                SetWeapon(tmpWeap2.generalData.id, true);
+                SetWeapon(secondaryWeapon.generalData.id, true);
             }
 
 
