@@ -530,22 +530,22 @@ namespace Player
         /// </summary>
         public void SetScripts(bool set)
         {
-            var thisC = transform.root;
+            var root = transform.root;
 
-            thisC.GetComponent<CharacterController>().enabled = set;
-            thisC.GetComponent<FPSControllerOWN>().enabled = set;
-            thisC.GetComponentInChildren<AudioListener>().enabled = set;
-            thisC.GetComponentInChildren<AudioSource>().enabled = set;
-            thisC.GetComponentInChildren<PlayerCameraEffects>().enabled = set;
+            root.GetComponent<CharacterController>().enabled = set;
+            root.GetComponent<FPSControllerOWN>().enabled = set;
+            root.GetComponentInChildren<AudioListener>().enabled = set;
+            root.GetComponentInChildren<AudioSource>().enabled = set;
+            root.GetComponentInChildren<PlayerCameraEffects>().enabled = set;
 
-            FPS_MouseLook[] fps_mouselooks = thisC.GetComponentsInChildren<FPS_MouseLook>();
+            FPS_MouseLook[] fps_mouselooks = root.GetComponentsInChildren<FPS_MouseLook>();
             foreach (var item in fps_mouselooks)
             {
                 item.enabled = set;
             }
 
 
-            Camera[] cameras = thisC.GetComponentsInChildren<Camera>();
+            Camera[] cameras = root.GetComponentsInChildren<Camera>();
             foreach (var item in cameras)
             {
                 item.enabled = set;
