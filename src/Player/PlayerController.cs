@@ -645,10 +645,10 @@ namespace Player
         {
             get
             {
-                var tmpFA_Player = this.activeWeapon as FireArmPlayer;
-                if (tmpFA_Player)
+                var firearm = this.activeWeapon as FireArmPlayer;
+                if (firearm)
                 {
-                    return tmpFA_Player;
+                    return firearm;
                 }
                 else
                 {
