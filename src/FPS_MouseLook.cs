@@ -99,9 +99,9 @@ public class FPS_MouseLook : MonoBehaviour
 			}
 			// A random damping time each frame makes the sway approach its target unevenly.
 			float smoothing = UnityEngine.Random.Range(1f,1.6f);
-			x = Mathf.SmoothDamp(x, weaponSwing.x, ref vel, smoothing * Time.smoothDeltaTime);
-			y = Mathf.SmoothDamp(y, weaponSwing.y, ref velY, smoothing * Time.smoothDeltaTime);
-			waeponAimSwingSmoothed = new Vector2(x, y);
+			swingX = Mathf.SmoothDamp(swingX, weaponSwing.x, ref swingVelocityX, smoothing * Time.smoothDeltaTime);
+			swingY = Mathf.SmoothDamp(swingY, weaponSwing.y, ref swingVelocityY, smoothing * Time.smoothDeltaTime);
+			waeponAimSwingSmoothed = new Vector2(swingX, swingY);
 		}
 		else
 		{
@@ -238,9 +238,9 @@ public class FPS_MouseLook : MonoBehaviour
 		
 	}
 
-	float x;
-	float y;
-	float vel;
-	float velY;
+	float swingX;
+	float swingY;
+	float swingVelocityX;
+	float swingVelocityY;
 	private Vector2 waeponAimSwingSmoothed;
 }
