@@ -93,7 +93,6 @@ public class InputCustom : MonoBehaviour
     public void LoadKeySettings ()
     {
         string _action;
-        KeyCode _key;
         foreach(KeyAction action in System.Enum.GetValues(typeof(KeyAction)))
         {
             _action = action.ToString();
@@ -103,8 +102,7 @@ public class InputCustom : MonoBehaviour
                 if(_keyActionDict.ContainsKey(keyAction))
                 {
                     // The stored int is cast back to KeyCode without a range check.
-                    _key = (KeyCode)PlayerPrefs.GetInt(_action);
-                    _keyActionDict[action] = _key;
+                    _keyActionDict[action] = (KeyCode)PlayerPrefs.GetInt(_action);
                 }
             }
             else if(_keyActionDictDefault.ContainsKey(action))
