@@ -35,7 +35,7 @@ namespace Player
             tookDmgEffect.imageComp.enabled = false;
             // Captures the starting field of view as the unzoomed baseline, so it must run before
             // any zoom changes the camera.
-            _zoomEffect.difFOV = _mainCam.fieldOfView;
+            _zoomEffect.defFOV = _mainCam.fieldOfView;
             _zoomEffect._isOn = false;
         }
 
@@ -196,11 +196,11 @@ namespace Player
             if (isOn)
             {
                 // With a 60 degree baseline and _zoomPercent 0.9, the zoomed field of view is 54.
-                targetFov = _zoomEffect.difFOV * (_zoomEffect._zoomPercent);
+                targetFov = _zoomEffect.defFOV * (_zoomEffect._zoomPercent);
             }
             else
             {
-                targetFov = _zoomEffect.difFOV;
+                targetFov = _zoomEffect.defFOV;
             }
             float diff = 100;
 
@@ -243,7 +243,7 @@ namespace Player
         {
             public float _lerpSpeed = 5f;
             public float _zoomPercent = 0.9f;
-            public float difFOV { get; set; }
+            public float defFOV { get; set; }
 
             public bool _isOn { get; set; }
         }
