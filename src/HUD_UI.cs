@@ -118,9 +118,9 @@ public class HUD_UI : UISubManager
 	/// Draw the specified b.
 	/// </summary>
 	/// <param name="b">If set to <c>true</c> b.</param>
-	public override void Draw(bool b){
-		base.Draw(b);
-		if(b){
+	public override void Draw(bool show){
+		base.Draw(show);
+		if(show){
 			StartCoroutine(CountTimeLeft());
             // Hides the hit flash at once with zero duration, so it only shows after a hit.
             hitIndicatorImage.CrossFadeAlpha(0.0f,0.0f,true);

@@ -165,15 +165,15 @@ public class LoadOut : UISubManager {
     }
 
 
-    public override void Draw(bool b)
+    public override void Draw(bool show)
     {
-        base.Draw(b);
-        Debug.Log("DRAWLOADOUT:" + b);
+        base.Draw(show);
+        Debug.Log("DRAWLOADOUT:" + show);
         // Before the first InitializeOnPlayerActive there are no buttons, so there is nothing to
         // hide or show.
         if(buttonDict.Count > 0) {
 		    DeactivateAllWeaponButtons();
-		    DrawWeaponChoice(slotTypeToShow,b);
+		    DrawWeaponChoice(slotTypeToShow,show);
         }
 	}
 

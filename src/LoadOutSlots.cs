@@ -11,9 +11,9 @@ public class LoadOutSlots : UISubManager {
 
     public UILoadOutSlot[] uiLoadOutSlots;
     
-	public override void Draw(bool b)
+	public override void Draw(bool show)
     {
-        base.Draw(b);
+        base.Draw(show);
 	}
     
 	void Update () {

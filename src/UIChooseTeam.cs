@@ -54,18 +54,18 @@ public class UIChooseTeam : UISubManager
     }
 
 
-    public override void Draw(bool b)
+    public override void Draw(bool show)
     {
-        if (!b)
+        if (!show)
         {
-            base.Draw(b);
+            base.Draw(show);
             return;
         }
 
         // Opening the screen is refused while alive; closing it always goes through.
-        if(!player.isAlive && b)
-            base.Draw(b);
-        else if(b)
+        if(!player.isAlive && show)
+            base.Draw(show);
+        else if(show)
             UIManager.inst._infoBox.SpwanMessage("Cant change Team while alive! Do something heroic!");
     }
    

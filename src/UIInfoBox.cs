@@ -34,9 +34,9 @@ public class UIInfoBox : UISubManager {
 
 	}
 
-	public override void Draw(bool b)
+	public override void Draw(bool show)
 	{
-		base.Draw(b);
+		base.Draw(show);
 	}
 
 	public void TESST () {

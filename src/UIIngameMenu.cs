@@ -49,9 +49,9 @@ public class UIIngameMenu : UISubManager
 		base.InitializeOnPlayerActive (player);
 	}
 
-	public override void Draw(bool b){
-        base.Draw(b);
-        if(b){
+	public override void Draw(bool show){
+        base.Draw(show);
+        if(show){
             if(player){
                 // Frees the cursor and stops mouse look while the menu is open, and hides the kill
                 // feed.

@@ -48,12 +48,12 @@ public class UIOptions : UISubManager {
 	{
         GameMaster.inst.eventManager.Raise(new Events.General.SettingsChangedEvent());
 	}
-    public override void Draw(bool b)
+    public override void Draw(bool show)
 
     {
-        base.Draw(b);
+        base.Draw(show);
 
-        if(!b) {
+        if(!show) {
             // Key bindings are saved only when the options window is hidden.
             InputCustom.inst.SaveKeySettings();
         }

@@ -115,11 +115,11 @@ public class UIScoreBoard : UISubManager {
 
     }
 
-    public override void Draw(bool b)
+    public override void Draw(bool show)
     {
-        base.Draw(b);
+        base.Draw(show);
 
-        if (b)
+        if (show)
         {
             UpdateScoreBoard();
         }

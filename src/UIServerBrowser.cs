@@ -26,13 +26,13 @@ public class UIServerBrowser : UISubManager {
         Draw(false);
     }
 
-    public override void Draw(bool b)
+    public override void Draw(bool show)
     {
-        base.Draw(b);
-        if (b)
+        base.Draw(show);
+        if (show)
         {
         }
-        else if (!b)
+        else if (!show)
         {
         }
     }

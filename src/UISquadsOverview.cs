@@ -28,14 +28,14 @@ public class UISquadsOverview : UISubManager {
     {
     }
 
-    public override void Draw(bool b)
+    public override void Draw(bool show)
     {
-        base.Draw(b);
+        base.Draw(show);
 
      
 
 
-        if (b)
+        if (show)
         {
             // player is set through InitializeOnPlayerActive. Opening this panel before that
             // happens leaves player null here.

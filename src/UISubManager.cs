@@ -31,12 +31,12 @@ public class UISubManager : MonoBehaviour
 
 
 
-    public virtual void Draw(bool b)
+    public virtual void Draw(bool show)
     {
-        gameObject.SetActive(b);
+        gameObject.SetActive(show);
         // The component's enabled flag mirrors visibility. DisableAll uses it to skip panels that
         // are already hidden.
-        enabled = b;
+        enabled = show;
 
         // With no game mode manager, the children stay as they were.
         if (GamemodeManager.inst == null)
@@ -54,9 +54,9 @@ public class UISubManager : MonoBehaviour
 
             if (child.GetGamemodeBelonging() == GamemodeManager.inst.SelectedGameMode)
             {
-                // Only children of the selected mode follow b. All other children are forced off.
-                child.enabled = b;
-                if (b)
+                // Only children of the selected mode follow show. All other children are forced off.
+                child.enabled = show;
+                if (show)
                     child.OnActivated();
                 else
                     child.OnDeactivated();

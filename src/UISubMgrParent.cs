@@ -17,16 +17,16 @@ public class UISubMgrParent : UISubManager {
         childSubMgr = GetComponentsInChildren<UISubManager>(true);
     }
 
-    public override void Draw(bool b)
+    public override void Draw(bool show)
     {
-        base.Draw(b);
+        base.Draw(show);
         foreach(var c in childSubMgr)
         {
             if (c != this)
             {
                 // A nested parent redraws its own children as well, so a deep child may receive
                 // Draw more than once.
-                c.Draw(b);
+                c.Draw(show);
                 Debug.Log(c);
             }
            
